@@ -178,7 +178,7 @@ namespace BIMReview
 				
                 if (rebarGeometry != null)
                 {
-                    CreateRebarSolid(ref reinforcementShape, rebarGeometry.Shape.Points, (rebarGeometry.Diameter / 2).ToString());
+                    CreateRebarSolid(ref reinforcementShape, rebarGeometry.Shape.Points, rebarGeometry.Diameter.ToString());
                 }
             }
 

@@ -857,8 +857,8 @@ namespace BIMReview
         /// <returns></returns>
         private static int CalculateHoleCountForProfileWithFlanges(Tekla.Structures.Model.Part teklaPart, Tekla.Structures.Model.BoltGroup bolt)
         {
-            CoordinateSystem boltGroupCoOrd = bolt.GetCoordinateSystem();
-            CoordinateSystem partCoOrd = teklaPart.GetCoordinateSystem();
+            Tekla.Structures.Geometry3d.CoordinateSystem boltGroupCoOrd = bolt.GetCoordinateSystem();
+            Tekla.Structures.Geometry3d.CoordinateSystem partCoOrd = teklaPart.GetCoordinateSystem();
 
             // Half the cut length is used so the test segment runs from −half to +half around the
             // bolt group origin.

@@ -373,7 +373,7 @@ namespace BIMReview
                 var selector = teklaModel.GetModelObjectSelector();
                 //We need to add supported types so we don't miss objects in the selection passed to the exporter
                 //This is only noticeable when selected objects are passed in as if you export a fully numbered model, it will all be in the select
-                objectEnum = selector.GetAllObjectsWithType(new[] { typeof(Part), typeof(Tekla.Structures.Model.Assembly), typeof(BoltGroup), typeof(BaseWeld), typeof(Reinforcement), typeof(GridPlane), typeof(Grid), typeof(Task), typeof(TaskDependency) });
+                objectEnum = selector.GetAllObjectsWithType(new[] { typeof(Part), typeof(Tekla.Structures.Model.Assembly), typeof(BoltGroup), typeof(BaseWeld), typeof(Reinforcement), typeof(GridPlane), typeof(Tekla.Structures.Model.Grid), typeof(Task), typeof(TaskDependency) });
             }
 
             var processedParts = 0;
@@ -410,9 +410,9 @@ namespace BIMReview
                         {
                             ProcessGridPlane((objectEnum.Current as GridPlane), struwalkerModel);
                         }
-                        else if (objectEnum.Current is Grid)
+                        else if (objectEnum.Current is Tekla.Structures.Model.Grid)
                         {
-                            ProcessGrid((objectEnum.Current as Grid), struwalkerModel);
+                            ProcessGrid((objectEnum.Current as Tekla.Structures.Model.Grid), struwalkerModel);
                         }
                         else if (objectEnum.Current is Task)
                         {

@@ -141,7 +141,7 @@ namespace BIMReview
             string chmFile = null;
 
             // The help file is looked up next to the plugin assembly, not in the working folder.
-            chmFile = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+            chmFile = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
             chmFile = Path.Combine(chmFile, "BIMReviewPluginHelp.chm");
 
             // Always opens topic id "1", whichever control had focus.

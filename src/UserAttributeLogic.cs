@@ -609,13 +609,13 @@ namespace BIMReview {
             var getIntegerSuccess = teklaObject.GetIntegerUserProperties(ref integerResult);
 
             AttributeDefinition attributeDefinition = null;
-            // The review definition comes from the report-style getters, so the key it receives is
-            // the plain display name, not the "EUA" form that ExtractUserAttributes looks for.
+            // The review definition comes from the user attribute getters, so its key is the "EUA"
+            // form that ExtractUserAttributes looks for.
             foreach (var userAttirbute in mUserAttributeDefinitions) {
                 switch (userAttirbute.Value.Item2) {
                 case "Text":
                 default:
-                    attributeDefinition = GetStringAttributeDefinition(struwalkerModel, userAttirbute);
+                    attributeDefinition = GetStringUserAttributeDefinition(struwalkerModel, userAttirbute);
                     if (getTextSuccess && textResult.ContainsKey(userAttirbute.Key)) {
                         struwalkerEntity.SetAttribute(attributeDefinition.Key, textResult[userAttirbute.Key].ToString());
                     } else if (getDoubleSuccess && doubleResult.ContainsKey(userAttirbute.Key)) {
@@ -627,7 +627,7 @@ namespace BIMReview {
                     }
                     break;
                 case "Integer":
-                    attributeDefinition = GetIntegerAttributeDefinition(struwalkerModel, userAttirbute);
+                    attributeDefinition = GetIntegerUserAttributeDefinition(struwalkerModel, userAttirbute);
                     if (getTextSuccess && textResult.ContainsKey(userAttirbute.Key)) {
                         int result;
                         if (!int.TryParse(textResult[userAttirbute.Key].ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out result)) {
@@ -649,7 +649,7 @@ namespace BIMReview {
                     }
                     break;
                 case "Decimal":
-                    attributeDefinition = GetDoubleAttributeDefinition(struwalkerModel, userAttirbute);
+                    attributeDefinition = GetDoubleUserAttributeDefinition(struwalkerModel, userAttirbute);
                     if (getDoubleSuccess && doubleResult.ContainsKey(userAttirbute.Key)) {
                         struwalkerEntity.SetAttribute(attributeDefinition.Key, Convert.ToSingle((double) doubleResult[userAttirbute.Key]));
                     } else if (getIntegerSuccess && integerResult.ContainsKey(userAttirbute.Key)) {
@@ -664,7 +664,7 @@ namespace BIMReview {
                     }
                     break;
                 case "Date":
-                    attributeDefinition = GetDateAttributeDefinition(struwalkerModel, userAttirbute);
+                    attributeDefinition = GetDateUserAttributeDefinition(struwalkerModel, userAttirbute);
                     if (getIntegerSuccess && integerResult.ContainsKey(userAttirbute.Key)) {
                         int result = (int) integerResult[userAttirbute.Key];
                         // The integer is read as seconds after UnixEpochTIme.
@@ -697,7 +697,7 @@ namespace BIMReview {
                 switch (userAttirbute.Value.Item2) {
                 case "Text":
                 default:
-                    attributeDefinition = GetStringAttributeDefinition(struwalkerModel, userAttirbute);
+                    attributeDefinition = GetStringUserAttributeDefinition(struwalkerModel, userAttirbute);
                     if (getTextSuccess && textResult.ContainsKey(userAttirbute.Key)) {
                         struwalkerAssembly.SetAttribute(attributeDefinition.Key, textResult[userAttirbute.Key].ToString());
                     } else if (getDoubleSuccess && doubleResult.ContainsKey(userAttirbute.Key)) {
@@ -709,7 +709,7 @@ namespace BIMReview {
                     }
                     break;
                 case "Integer":
-                    attributeDefinition = GetIntegerAttributeDefinition(struwalkerModel, userAttirbute);
+                    attributeDefinition = GetIntegerUserAttributeDefinition(struwalkerModel, userAttirbute);
                     if (getTextSuccess && textResult.ContainsKey(userAttirbute.Key)) {
                         int result;
                         if (!int.TryParse(textResult[userAttirbute.Key].ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out result)) {
@@ -728,7 +728,7 @@ namespace BIMReview {
                     }
                     break;
                 case "Decimal":
-                    attributeDefinition = GetDoubleAttributeDefinition(struwalkerModel, userAttirbute);
+                    attributeDefinition = GetDoubleUserAttributeDefinition(struwalkerModel, userAttirbute);
                     if (getDoubleSuccess && doubleResult.ContainsKey(userAttirbute.Key)) {
                         struwalkerAssembly.SetAttribute(attributeDefinition.Key, Convert.ToSingle((double) doubleResult[userAttirbute.Key]));
                     } else if (getIntegerSuccess && integerResult.ContainsKey(userAttirbute.Key)) {
@@ -743,7 +743,7 @@ namespace BIMReview {
                     }
                     break;
                 case "Date":
-                    attributeDefinition = GetDateAttributeDefinition(struwalkerModel, userAttirbute);
+                    attributeDefinition = GetDateUserAttributeDefinition(struwalkerModel, userAttirbute);
                     if (getIntegerSuccess && integerResult.ContainsKey(userAttirbute.Key)) {
                         int result = (int) integerResult[userAttirbute.Key];
                         struwalkerAssembly.SetAttribute(attributeDefinition.Key, UnixEpochTIme.AddSeconds(result));
