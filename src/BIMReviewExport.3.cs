@@ -365,9 +365,9 @@ namespace BIMReview
 			if (teklaBoltGroup.Nut1)
 			{
 			    CSb.Origin = CSb.Origin - nutThickness * CSz.AxisZ;
-			    // Nuts use the same hex builder as the XOX head, with thickness and width passed
+			    // Nuts use the same hex builder as the XOX head, with width and thickness passed
 			    // in that order.
-			    BrepSolid brepNut1 = mBoltLogic.CreateHexNut(CSb, nutThickness, nutWidth);
+			    BrepSolid brepNut1 = mBoltLogic.CreateHexNut(CSb, nutWidth, nutThickness);
 			    if (brepNut1 != null)
 			    {
 				if (this.mSplitBolts)
@@ -395,7 +395,7 @@ namespace BIMReview
 			if(teklaBoltGroup.Nut2)
 			{
 			    CSb.Origin = CSb.Origin - nutThickness * CSz.AxisZ;
-			    BrepSolid brepNut2 = mBoltLogic.CreateHexNut(CSb, nutThickness, nutWidth);
+			    BrepSolid brepNut2 = mBoltLogic.CreateHexNut(CSb, nutWidth, nutThickness);
 			    if (brepNut2 != null)
 			    {
 				if (this.mSplitBolts)

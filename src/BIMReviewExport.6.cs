@@ -1071,7 +1071,7 @@ namespace BIMReview
         /// <returns></returns>
         private double HoleHeightForSpecialShapedParts(Tekla.Structures.Model.Model teklaModel, Tekla.Structures.Model.Part teklaPart, Tekla.Structures.Model.BoltGroup bolt)
         {
-            IEnumerable<double> depths = this.GetBoltHoleDepths(teklaModel, teklaPart, bolt);
+            IEnumerable<double> depths = this.GetBoltHoleDepths(teklaModel, teklaPart, bolt).ToList();
 
             // When the bolt line never meets the part, the height is 0, which makes the volume 0
             // as well.

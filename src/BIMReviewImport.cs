@@ -70,8 +70,8 @@ namespace BIMReview
             {
                 foreach (Entity entity in struwalkerModel.Entities)
                 {
-                    if (entity.GetAttribute(IdentifierAttributeKey, out object id)
-                        && teklaModel.SelectModelObject(new Identifier(Convert.ToInt32(id))) is Part teklaPart)
+                    if (entity.GetAttribute(IdentifierAttributeKey, out int id)
+                        && teklaModel.SelectModelObject(new Identifier(id)) is Part teklaPart)
                     {
                         userAttributeLogic.ExtractUserAttributes(teklaPart, entity, struwalkerModel);
                         teklaPart.Modify();
@@ -80,8 +80,8 @@ namespace BIMReview
 
                 foreach (AC.Applications.StruWalker.Controls.Assembly assembly in struwalkerModel.Assemblies)
                 {
-                    if (assembly.GetAttribute(IdentifierAttributeKey, out object id)
-                        && teklaModel.SelectModelObject(new Identifier(Convert.ToInt32(id))) is Tekla.Structures.Model.Assembly teklaAssembly)
+                    if (assembly.GetAttribute(IdentifierAttributeKey, out int id)
+                        && teklaModel.SelectModelObject(new Identifier(id)) is Tekla.Structures.Model.Assembly teklaAssembly)
                     {
                         userAttributeLogic.ExtractUserAttributes(teklaAssembly, assembly, struwalkerModel);
                         teklaAssembly.Modify();

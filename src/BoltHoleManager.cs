@@ -67,12 +67,12 @@ namespace BIMReview
         }
 
         /// <summary>
-        /// Hexagon head height and width across flats, in the order BoltLogic.CreateHexNut takes them.
+        /// Hexagon head width across flats and height, in the order BoltLogic.CreateHexNut takes them.
         /// </summary>
-        internal void GetXOXBoltHeadParameters(string boltType, double diameter, out double thickness, out double width)
+        internal void GetXOXBoltHeadParameters(string boltType, double diameter, out double width, out double thickness)
         {
-            thickness = Value("BOLT", boltType, diameter, 2);
             width = Value("BOLT", boltType, diameter, 1);
+            thickness = Value("BOLT", boltType, diameter, 2);
         }
 
         /// <summary>

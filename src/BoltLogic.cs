@@ -45,10 +45,10 @@ namespace BIMReview
         }
 
         /// <summary>
-        /// A hexagonal prism (a nut or a hexagon head) of the given thickness and width across
-        /// flats, with two corners on the X axis.
+        /// A hexagonal prism (a nut or a hexagon head) of the given width across flats and
+        /// thickness, with two corners on the X axis.
         /// </summary>
-        internal BrepSolid CreateHexNut(CoordinateSystem cs, double thickness, double width)
+        internal BrepSolid CreateHexNut(CoordinateSystem cs, double width, double thickness)
         {
             Face face = new Face(new Plane(cs.Origin, cs.AxisZ));
             Loop loop = face.AddLoop();

@@ -465,7 +465,7 @@ namespace BIMReview {
                         // boolean key, can have bool type. In that case the integer is compared
                         // with 0 instead of being stored as a number.
                         if (attributeDefinition.DataType == typeof(bool)) {
-                            struwalkerEntity.SetAttribute(attributeDefinition.Key, (int) integerResult[reportProperty.Key] == 0);
+                            struwalkerEntity.SetAttribute(attributeDefinition.Key, (int) integerResult[reportProperty.Key] != 0);
                         } else {
                             struwalkerEntity.SetAttribute(attributeDefinition.Key, (int) integerResult[reportProperty.Key]);
                         }
@@ -558,7 +558,7 @@ namespace BIMReview {
                         struwalkerAssembly.SetAttribute(attributeDefinition.Key, (int) result);
                     } else if (getIntegerSuccess && integerResult.ContainsKey(reportProperty.Key)) {
                         if (attributeDefinition.DataType == typeof(bool)) {
-                            struwalkerAssembly.SetAttribute(attributeDefinition.Key, (int) integerResult[reportProperty.Key] == 0);
+                            struwalkerAssembly.SetAttribute(attributeDefinition.Key, (int) integerResult[reportProperty.Key] != 0);
                         } else {
                             struwalkerAssembly.SetAttribute(attributeDefinition.Key, (int) integerResult[reportProperty.Key]);
                         }
@@ -642,7 +642,7 @@ namespace BIMReview {
                         if (attributeDefinition.DataType == typeof(bool)) {
                             // The comparison with 0 decides the stored bool, so any non-zero
                             // integer gives the same result as 1.
-                            struwalkerEntity.SetAttribute(attributeDefinition.Key, (int) integerResult[userAttirbute.Key] == 0);
+                            struwalkerEntity.SetAttribute(attributeDefinition.Key, (int) integerResult[userAttirbute.Key] != 0);
                         } else {
                             struwalkerEntity.SetAttribute(attributeDefinition.Key, (int) integerResult[userAttirbute.Key]);
                         }
@@ -721,7 +721,7 @@ namespace BIMReview {
                         struwalkerAssembly.SetAttribute(attributeDefinition.Key, (int) result);
                     } else if (getIntegerSuccess && integerResult.ContainsKey(userAttirbute.Key)) {
                         if (attributeDefinition.DataType == typeof(bool)) {
-                            struwalkerAssembly.SetAttribute(attributeDefinition.Key, (int) integerResult[userAttirbute.Key] == 0);
+                            struwalkerAssembly.SetAttribute(attributeDefinition.Key, (int) integerResult[userAttirbute.Key] != 0);
                         } else {
                             struwalkerAssembly.SetAttribute(attributeDefinition.Key, (int) integerResult[userAttirbute.Key]);
                         }

@@ -1,6 +1,5 @@
 // Stand-in for the review viewer library's units: length, area, volume and mass kept in millimetres and kilograms.
 using System;
-using System.Globalization;
 
 namespace AC.Shared.Utility
 {
@@ -34,11 +33,6 @@ namespace AC.Shared.Utility
             inches = (int)(steps / denominator % 12);
             feet = (int)(steps / denominator / 12);
         }
-
-        public override string ToString()
-        {
-            return Millimeters.ToString(CultureInfo.InvariantCulture);
-        }
     }
     #endregion
 
@@ -58,11 +52,6 @@ namespace AC.Shared.Utility
         public static explicit operator Area(double millimetersSquared)
         {
             return new Area(millimetersSquared);
-        }
-
-        public override string ToString()
-        {
-            return MillimetersSquared.ToString(CultureInfo.InvariantCulture);
         }
     }
     #endregion
@@ -84,11 +73,6 @@ namespace AC.Shared.Utility
         {
             return new Volume(millimetersCubed);
         }
-
-        public override string ToString()
-        {
-            return MillimetersCubed.ToString(CultureInfo.InvariantCulture);
-        }
     }
     #endregion
 
@@ -108,11 +92,6 @@ namespace AC.Shared.Utility
         public static explicit operator Mass(double kilograms)
         {
             return new Mass(kilograms);
-        }
-
-        public override string ToString()
-        {
-            return Kilograms.ToString(CultureInfo.InvariantCulture);
         }
     }
     #endregion

@@ -81,6 +81,11 @@ namespace Tekla.Structures.Dialog
                 }
             }
 
+            // The host runs plug-ins in the model folder, so a path stored relative to it resolves there.
+            if (Tekla.Structures.Model.ModelStore.ModelPath != null)
+            {
+                Environment.CurrentDirectory = Tekla.Structures.Model.ModelStore.ModelPath;
+            }
             ((PluginBase)constructor.Invoke(new[] { data })).Run(new List<PluginBase.InputDefinition>());
         }
 

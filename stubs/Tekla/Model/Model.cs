@@ -21,7 +21,7 @@ namespace Tekla.Structures.Model
         {
             return new ModelInfo
             {
-                ModelPath = ModelStore.ModelPath,
+                ModelPath = ModelStore.ModelPath ?? string.Empty,
                 ModelName = ModelStore.Document == null ? null : Xml.S(ModelStore.Document.Root, "name")
             };
         }

@@ -37,16 +37,16 @@ namespace Tekla.Structures.Model
 
         /// <summary>
         /// Reads the id and the coordinate system (attributes origin, axisX, axisY in global
-        /// coordinates; the global system when left out) into the current work plane.
+        /// coordinates; the global system when left out).
         /// </summary>
         internal virtual void Load(XElement element)
         {
             Element = element;
             Identifier = new Identifier(Xml.I(element, "id"));
-            mCoordinateSystem = WorkPlane.ToCurrent(new CoordinateSystem(
+            mCoordinateSystem = new CoordinateSystem(
                 Xml.P(Xml.S(element, "origin", "0 0 0")),
                 new Vector(Xml.P(Xml.S(element, "axisX", "1 0 0"))),
-                new Vector(Xml.P(Xml.S(element, "axisY", "0 1 0")))));
+                new Vector(Xml.P(Xml.S(element, "axisY", "0 1 0"))));
         }
 
         /// <summary>
@@ -70,9 +70,12 @@ namespace Tekla.Structures.Model
             return Element != null;
         }
 
+        /// <summary>
+        /// The object's coordinate system in the current work plane.
+        /// </summary>
         public virtual CoordinateSystem GetCoordinateSystem()
         {
-            return mCoordinateSystem;
+            return WorkPlane.ToCurrent(mCoordinateSystem);
         }
 
         /// <summary>

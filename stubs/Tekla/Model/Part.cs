@@ -64,7 +64,7 @@ namespace Tekla.Structures.Model
             };
             DeformingData = new DeformingData { Cambering = Xml.D(element, "camber") };
             mFaces = element.Elements("Face").Select(face => face.Elements("Loop").Select(loop =>
-                loop.Value.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(v => WorkPlane.ToCurrent(Xml.P(v))).ToList()).ToList()).ToList();
+                loop.Value.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(Xml.P).ToList()).ToList()).ToList();
         }
 
         /// <summary>
@@ -77,9 +77,12 @@ namespace Tekla.Structures.Model
             return assembly;
         }
 
+        /// <summary>
+        /// The part's solid in the current work plane.
+        /// </summary>
         public Solid GetSolid()
         {
-            return new Solid(mFaces);
+            return new Solid(mFaces.Select(face => face.Select(loop => loop.Select(WorkPlane.ToCurrent).ToList()).ToList()).ToList());
         }
 
         /// <summary>
