@@ -761,9 +761,10 @@ namespace BIMReview
                     singleHoleArea = 0;
                     singleHoleVolume = 0;
 
-                    // The hole count is worked out before the per-hole values, which may move the
-                    // work plane, and line 728 restores it after the loop.
+                    // The hole count and the per-hole values may move the work plane, so it is
+                    // restored after each, before the next one reads the bolt's coordinates.
                     int numberOfBoltHoles = this.NumberOfBoltHoles(teklaModel, teklaPart, bolt);
+                    teklaModel.GetWorkPlaneHandler().SetCurrentTransformationPlane(currentTransformationPlane);
 
                     this.CalculateSingleHoleAreaVolume(
                         teklaModel,
@@ -771,6 +772,7 @@ namespace BIMReview
                         teklaPart,
                         out singleHoleArea,
                         out singleHoleVolume);
+                    teklaModel.GetWorkPlaneHandler().SetCurrentTransformationPlane(currentTransformationPlane);
 
                     // Each group adds its per-hole values times its hole count. For example, 4
                     // holes of area 69.12 add 276.48.

@@ -32,7 +32,14 @@ namespace BIMReview.Tests
         document.Save(ModelXml);
       }
       Environment.SetEnvironmentVariable("TEKLA_MODEL_PATH", Folder);
+      // Mono's file dialog falls back to the desktop folder once its last folder is gone, and
+      // cannot save into one that does not exist.
+      Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
+      mWorkingFolder = Environment.CurrentDirectory;
     }
+
+    /// <summary>The working folder before the test; the host's plug-in runs move it into the model.</summary>
+    private readonly string mWorkingFolder;
 
     internal string Folder { get; }
 
@@ -53,6 +60,7 @@ namespace BIMReview.Tests
     public void Dispose()
     {
       Environment.SetEnvironmentVariable("TEKLA_MODEL_PATH", null);
+      Environment.CurrentDirectory = mWorkingFolder;
       Directory.Delete(Folder, true);
     }
 
