@@ -144,19 +144,13 @@ namespace BIMReview.Tests
       return model;
     }
 
-    /// <summary>Runs the plug-in with Gantt charts (and whatever set adds) into out.bswx of the model folder.</summary>
-    private static string Export(TestModel model, System.Action<ExportStructuresData> set = null)
-    {
-      string file = Path.Combine(model.Folder, "out.bswx");
-      ExportStructuresData options = TestModel.Options(file);
-      options.export_gantt_charts = 1;
-      set?.Invoke(options);
-      using (new ModalAnswer())
+    /// <summary>Runs the plug-in with Gantt charts (and whatever set adds).</summary>
+    private static string Export(TestModel model, System.Action<ExportStructuresData> set = null) =>
+      model.Export(options =>
       {
-        new BIMReviewExportPlugin(options).Run(new List<Tekla.Structures.Plugins.PluginBase.InputDefinition>());
-      }
-      return file;
-    }
+        options.export_gantt_charts = 1;
+        set?.Invoke(options);
+      });
 
     private static List<XElement> Charts(string file)
     {

@@ -216,12 +216,8 @@ namespace BIMReview.Tests
           (report ?? element).SetAttributeValue(report != null ? "value" : name, item.Substring(equals + 1));
         }
       }))
-      using (new ModalAnswer())
       {
-        string file = Path.Combine(model.Folder, "out.bswx");
-        ExportStructuresData options = TestModel.Options(file);
-        options.split_bolts = splitBolts;
-        new BIMReviewExportPlugin(options).Run(new List<Tekla.Structures.Plugins.PluginBase.InputDefinition>());
+        string file = model.Export(options => options.split_bolts = splitBolts);
         return StruWalkerDocument.DeserializeFromFile(file, StruWalkerDocument.FileFormat.Zip).Models.Single();
       }
     }

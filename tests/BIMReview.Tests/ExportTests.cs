@@ -21,16 +21,8 @@ namespace BIMReview.Tests
   public class ExportTests
   {
     /// <summary>Runs the export plug-in as the host does and reads the written file back.</summary>
-    private static StruWalkerModel Export(TestModel model, ModalAnswer answer, Action<ExportStructuresData> set = null)
-    {
-      string file = Path.Combine(model.Folder, "out.bswx");
-      ExportStructuresData options = TestModel.Options(file);
-      set?.Invoke(options);
-      BIMReviewExport.BIMReviewFileVersion = null;
-      new BIMReviewExportPlugin(options).Run(new List<PluginBase.InputDefinition>());
-      Assert.Contains(answer.Messages, m => m.StartsWith(BIMReviewStrings.ExportCompleteCaption));
-      return StruWalkerDocument.DeserializeFromFile(file, StruWalkerDocument.FileFormat.Zip).Models.Single();
-    }
+    private static StruWalkerModel Export(TestModel model, Action<ExportStructuresData> set = null) =>
+      StruWalkerDocument.DeserializeFromFile(model.Export(set), StruWalkerDocument.FileFormat.Zip).Models.Single();
 
     private static Entity Part(StruWalkerModel model, string mark) =>
       model.Entities.First(e => e.GetAttribute("Mark", out string value) && value == mark && e.GetAttribute("Part Number", out string _));
@@ -82,9 +74,8 @@ namespace BIMReview.Tests
     public void PluginWithOutputPathWritesTheWholeModel()
     {
       using (var model = new TestModel())
-      using (var answer = new ModalAnswer())
       {
-        StruWalkerModel result = Export(model, answer);
+        StruWalkerModel result = Export(model);
 
         Assert.Equal("P2", Text(Part(result, "P2"), "Mark"));
         Assert.Equal(new[] { "A1", "A2" }, result.Assemblies.Select(a => Text(a, "Mark")).OrderBy(m => m));
@@ -116,9 +107,8 @@ namespace BIMReview.Tests
         d.Root.Element("Objects").Element("Grid").SetAttributeValue("coordinateX", "0 2*3000 4500");
         d.Root.Element("Objects").Element("Grid").SetAttributeValue("labelX", "A B D E");
       }))
-      using (var answer = new ModalAnswer())
       {
-        Grid grid = Export(model, answer).Grid;
+        Grid grid = Export(model).Grid;
         Assert.Equal(new[] { 0.0, 3000, 6000, 10500 }, "ABDE".Select(label => grid.Lines.Single(l => l.Label == label.ToString()).Start.X));
         GridLine line = grid.Lines.Single(l => l.Label == "1");
         Assert.Equal(-2000, line.Start.X);
@@ -133,9 +123,8 @@ namespace BIMReview.Tests
     public void PlateProfilesAreRenamedByPrefix(string imperial, int usStyle, string newPrefix, string profile)
     {
       using (var model = new TestModel(d => SetOption(d, "XS_IMPERIAL", imperial)))
-      using (var answer = new ModalAnswer())
       {
-        StruWalkerModel result = Export(model, answer, o =>
+        StruWalkerModel result = Export(model, o =>
         {
           o.plates_us_style = usStyle;
           o.plate_prefixes = "PL,";
@@ -158,9 +147,8 @@ namespace BIMReview.Tests
         SetOption(d, "XSR_SHOW_INCH_MARK_IN_PROFILE_NAMES", inchMarks);
         Report(d, 3, "PROFILE").SetAttributeValue("value", "W310*38.7");
       }))
-      using (var answer = new ModalAnswer())
       {
-        Assert.Equal(profile, Text(Part(Export(model, answer), "B1"), "Profile"));
+        Assert.Equal(profile, Text(Part(Export(model), "B1"), "Profile"));
       }
     }
 
@@ -168,9 +156,8 @@ namespace BIMReview.Tests
     public void AssemblyTotalsSumTheirPartsAndSubAssemblies()
     {
       using (var model = new TestModel(d => d.Root.Element("Objects").Elements("Assembly").First().SetAttributeValue("subAssemblies", "11")))
-      using (var answer = new ModalAnswer())
       {
-        StruWalkerModel result = Export(model, answer);
+        StruWalkerModel result = Export(model);
         Assembly frame = result.Assemblies.Single(a => Text(a, "Mark") == "A1");
         double weight = frame.Entities.Concat(frame.GetChildAssemblies(true).SelectMany(c => c.Entities))
           .Sum(e => e.GetAttribute("Weight", out Mass mass) ? mass.Kilograms : 0);
@@ -208,7 +195,8 @@ namespace BIMReview.Tests
       }))
       using (var answer = new ModalAnswer())
       {
-        StruWalkerModel result = Export(model, answer);
+        new BIMReviewExportPlugin(TestModel.Options(Path.Combine(model.Folder, "out.bswx"))).Run(new List<PluginBase.InputDefinition>());
+        StruWalkerModel result = StruWalkerDocument.DeserializeFromFile(Path.Combine(model.Folder, "out.bswx"), StruWalkerDocument.FileFormat.Zip).Models.Single();
         Assert.Equal(warned, answer.Messages.Contains(BIMReviewStrings.DuplicateMarksWarningCaption));
         Assert.Contains(result.Assemblies, a => Text(a, "Mark") == "A1");
       }

@@ -119,11 +119,7 @@ namespace BIMReview.Tests
     /// </summary>
     private static string EditedReviewFile(TestModel model)
     {
-      string file = Path.Combine(model.Folder, "review.bswx");
-      using (new ModalAnswer())
-      {
-        new BIMReviewExportPlugin(TestModel.Options(file)).Run(new List<PluginBase.InputDefinition>());
-      }
+      string file = model.Export();
       using (ZipArchive zip = ZipFile.Open(file, ZipArchiveMode.Update))
       {
         XDocument document;

@@ -36,6 +36,7 @@ namespace BIMReview.Tests
       // cannot save into one that does not exist.
       Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
       mWorkingFolder = Environment.CurrentDirectory;
+      BIMReviewExport.BIMReviewFileVersion = null;
     }
 
     /// <summary>The working folder before the test; the host's plug-in runs move it into the model.</summary>
@@ -62,6 +63,22 @@ namespace BIMReview.Tests
       Environment.SetEnvironmentVariable("TEKLA_MODEL_PATH", null);
       Environment.CurrentDirectory = mWorkingFolder;
       Directory.Delete(Folder, true);
+    }
+
+    /// <summary>
+    /// Runs the export plug-in as the host does, into out.bswx of the model folder, with its
+    /// message boxes closed, and gives the file.
+    /// </summary>
+    internal string Export(Action<ExportStructuresData> set = null)
+    {
+      string file = Path.Combine(Folder, "out.bswx");
+      ExportStructuresData options = Options(file);
+      set?.Invoke(options);
+      using (new ModalAnswer())
+      {
+        new BIMReviewExportPlugin(options).Run(new List<Tekla.Structures.Plugins.PluginBase.InputDefinition>());
+      }
+      return file;
     }
 
     /// <summary>

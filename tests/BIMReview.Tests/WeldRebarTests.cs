@@ -25,7 +25,7 @@ namespace BIMReview.Tests
     {
       using (var model = new TestModel(AddWeldsAndRebar))
       {
-        string file = Export(model);
+        string file = model.Export();
         XElement xml = DocumentXml(file);
         Dictionary<string, XElement> entities = xml.Element("Entities").Elements().ToDictionary(e => Value(e, "ID"));
         Func<string, string> id = objectId => (string)entities[objectId].Attribute("Id");
@@ -95,7 +95,7 @@ namespace BIMReview.Tests
         }
       }))
       {
-        XElement xml = DocumentXml(Export(model));
+        XElement xml = DocumentXml(model.Export());
         XElement data = xml.Element("Entities").Elements().Single(e => e.Element("Weld") != null).Element("Weld").Element("Data");
         Assert.Equal(aisc ? "AISC" : "ISO", (string)xml.Attribute("WeldStandard"));
         foreach (string[] value in expected.Split(' ').Select(p => p.Split('=')))
@@ -181,17 +181,6 @@ namespace BIMReview.Tests
         .Max(c => (c.StartVertex.Position - cylinder.Origin) % axis);
       Func<Vector3, string> point = v => $"{Math.Round(v.X)} {Math.Round(v.Y)} {Math.Round(v.Z)}";
       return point(cylinder.Origin) + " > " + point(cylinder.Origin + length * axis);
-    }
-
-    /// <summary>Exports the model through the plug-in, as the host runs it, and gives the file written.</summary>
-    private static string Export(TestModel model)
-    {
-      using (new ModalAnswer())
-      {
-        string file = Path.Combine(model.Folder, "out.bswx");
-        new BIMReviewExportPlugin(TestModel.Options(file)).Run(new List<Tekla.Structures.Plugins.PluginBase.InputDefinition>());
-        return file;
-      }
     }
 
     /// <summary>The model element of the file's Document.xml, where the weld data is.</summary>
