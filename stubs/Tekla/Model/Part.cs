@@ -215,7 +215,7 @@ namespace Tekla.Structures.Model
         /// </summary>
         internal List<int> PartIds
         {
-            get { return Ids("main").Concat(Ids("secondaries")).ToList(); }
+            get { return Fields.Ids(Element, "main").Concat(Fields.Ids(Element, "secondaries")).ToList(); }
         }
 
         internal override void Load(XElement element)
@@ -244,18 +244,12 @@ namespace Tekla.Structures.Model
             return new ArrayList(Objects("subAssemblies"));
         }
 
-        private IEnumerable<int> Ids(string attr)
-        {
-            return Xml.S(Element, attr, string.Empty).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)
-                .Select(id => int.Parse(id, CultureInfo.InvariantCulture));
-        }
-
         /// <summary>
         /// The objects of the listed ids, read in the current work plane.
         /// </summary>
         private List<ModelObject> Objects(string attr)
         {
-            List<ModelObject> objects = Ids(attr).Select(ModelStore.Find).Where(o => o != null).ToList();
+            List<ModelObject> objects = Fields.Ids(Element, attr).Select(ModelStore.Find).Where(o => o != null).ToList();
             objects.ForEach(o => o.Select());
             return objects;
         }
