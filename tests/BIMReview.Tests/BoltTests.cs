@@ -66,7 +66,7 @@ namespace BIMReview.Tests
         {
           File.Move(backup, mBoltSets);
         }
-        else if (!rootExisted)
+        else if (!rootExisted && Directory.Exists(root))
         {
           Directory.Delete(root, true);
         }
