@@ -42,11 +42,11 @@ namespace BIMReview
                 case TeklaWeld.WeldTypeEnum.WELD_TYPE_PARTIAL_PENETRATION_SINGLE_BEVEL_BUTT_PLUS_FILLET: return AC.Applications.StruWalker.Controls.Welding.Weld.WeldTypeEnum.PartialPenetrationSingleBevelButtPlusFillet;
                 case TeklaWeld.WeldTypeEnum.WELD_TYPE_PARTIAL_PENETRATION_SQUARE_GROOVE_PLUS_FILLET: return AC.Applications.StruWalker.Controls.Welding.Weld.WeldTypeEnum.PartialPenetrationSquareGroovePlusFillet;
                 case TeklaWeld.WeldTypeEnum.WELD_TYPE_MELT_THROUGH: return AC.Applications.StruWalker.Controls.Welding.Weld.WeldTypeEnum.MeltThrough;
-                // These four Tekla members have no WELD_TYPE_ prefix. Match them exactly as Tekla
+                // These Tekla members have no WELD_TYPE_ prefix. Match them exactly as Tekla
                 // names them, or the switch will not compile.
                 case TeklaWeld.WeldTypeEnum.STEEP_FLANKED_BEVEL_GROOVE_SINGLE_V_BUTT: return AC.Applications.StruWalker.Controls.Welding.Weld.WeldTypeEnum.SteepFlankedBevelGrooveSingleVButt;
                 case TeklaWeld.WeldTypeEnum.STEEP_FLANKED_BEVEL_GROOVE_SINGLE_BEVEL_BUTT: return AC.Applications.StruWalker.Controls.Welding.Weld.WeldTypeEnum.SteepFlankedBevelGrooveSingleBevelButt;
-                case TeklaWeld.WeldTypeEnum.WELD_TYPE_EDGE: return AC.Applications.StruWalker.Controls.Welding.Weld.WeldTypeEnum.Edge;
+                case TeklaWeld.WeldTypeEnum.EDGE: return AC.Applications.StruWalker.Controls.Welding.Weld.WeldTypeEnum.Edge;
                 case TeklaWeld.WeldTypeEnum.ISO_SURFACING: return AC.Applications.StruWalker.Controls.Welding.Weld.WeldTypeEnum.IsoSurfacing;
                 case TeklaWeld.WeldTypeEnum.FOLD: return AC.Applications.StruWalker.Controls.Welding.Weld.WeldTypeEnum.Fold;
                 case TeklaWeld.WeldTypeEnum.INCLINED: return AC.Applications.StruWalker.Controls.Welding.Weld.WeldTypeEnum.Inclined;

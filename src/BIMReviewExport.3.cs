@@ -165,6 +165,8 @@ namespace BIMReview
 				bool boltStandardMatched = false;
 				bool matchedWasher = false;
 				bool matchedNut = false;
+				int setWasherConfig = 0;
+				int setNutConfig = 0;
 				// These report keys are read without a null check. A key missing from the report
 				// table would throw here.
 				if (hashtable[TeklaAttributes.BoltStandardReportKey].ToString() == config.Value.Item1)
@@ -172,27 +174,27 @@ namespace BIMReview
 				    boltStandardMatched = true;
 				    if (hashtable[TeklaAttributes.WasherTypeReportKey].ToString() == config.Value.Item2 && teklaBoltGroup.Washer1)
 				    {
-					washerConfig = 1;
+					setWasherConfig = 1;
 					matchedWasher = true;
 				    }
 				    else if (hashtable[TeklaAttributes.WasherTwoTypeReportKey].ToString() == config.Value.Item2 && teklaBoltGroup.Washer2)
 				    {
-					washerConfig = 2;
+					setWasherConfig = 2;
 					matchedWasher = true;
 				    }
 				    else if (hashtable[TeklaAttributes.WasherThreeTypeReportKey].ToString() == config.Value.Item2 && teklaBoltGroup.Washer3)
 				    {
-					washerConfig = 3;
+					setWasherConfig = 3;
 					matchedWasher = true;
 				    }
 				    if(hashtable[TeklaAttributes.NutTypeReportKey].ToString() == config.Value.Item3 && teklaBoltGroup.Nut1)
 				    {
-					nutConfig = 1;
+					setNutConfig = 1;
 					matchedNut = true;
 				    }
 				    else if(hashtable[TeklaAttributes.NutTwoTypeReportKey].ToString() == config.Value.Item3 && teklaBoltGroup.Nut2)
 				    {
-					nutConfig = 2;
+					setNutConfig = 2;
 					matchedNut = true;
 				    }
 				    if(boltStandardMatched)
@@ -201,13 +203,14 @@ namespace BIMReview
 					{
 					    // A set matches when the bolt standard and a present nut match. A washer
 					    // counts only if the set names a non-blank washer type. Each matching set
-					    // overwrites the previous one, so the last match in file order wins.
-					    // washerConfig and nutConfig are never reset between sets, so a value set
-					    // by an earlier, rejected set can carry over.
+					    // overwrites the previous one, so the last match in file order wins, with
+					    // the washer and nut slots of that set.
 					    if (!matchedWasher || (matchedWasher && !string.IsNullOrWhiteSpace(config.Value.Item2)))
 					    {
 						boltConfigurationFound = true;
 						boltConfigurationName = config.Key;
+						washerConfig = setWasherConfig;
+						nutConfig = setNutConfig;
 					    }
 					}
 				    }					
@@ -424,18 +427,17 @@ namespace BIMReview
 		    Entity entity = new Entity(struwalkerModel, body, Matrix4.Identity, Color.Blue);
 		    if(boltConfigurationFound)
 		    {
-			// All three washer cases apply the same single-washer property list, whatever the
-			// matched slot.
+			// Each washer and nut slot applies its own property list.
 			switch(washerConfig)
 			{
 			    case 1:
 				ApplyWasherAttributes(teklaBoltGroup, entity, TeklaAttributes.WasherStringReportProperties, TeklaAttributes.WasherDoubleReportProperties);
 				break;
 			    case 2:				
-				ApplyWasherAttributes(teklaBoltGroup, entity, TeklaAttributes.WasherStringReportProperties, TeklaAttributes.WasherDoubleReportProperties);
+				ApplyWasherAttributes(teklaBoltGroup, entity, TeklaAttributes.WasherTwoStringReportProperties, TeklaAttributes.WasherDoubleReportProperties);
 				break;
 			    case 3:				
-				ApplyWasherAttributes(teklaBoltGroup, entity, TeklaAttributes.WasherStringReportProperties, TeklaAttributes.WasherDoubleReportProperties);
+				ApplyWasherAttributes(teklaBoltGroup, entity, TeklaAttributes.WasherThreeStringReportProperties, TeklaAttributes.WasherDoubleReportProperties);
 				break;
 			    default:
 				break;
@@ -446,7 +448,7 @@ namespace BIMReview
 				ApplyNutAttributes(teklaBoltGroup, entity, TeklaAttributes.NutStringReportProperties, TeklaAttributes.NutDoubleReportProperties);
 				break;
 			    case 2:
-				ApplyNutAttributes(teklaBoltGroup, entity, TeklaAttributes.NutStringReportProperties, TeklaAttributes.NutDoubleReportProperties);
+				ApplyNutAttributes(teklaBoltGroup, entity, TeklaAttributes.NutTwoStringReportProperties, TeklaAttributes.NutDoubleReportProperties);
 				break;
 			    default:
 				break;

@@ -32,8 +32,9 @@ namespace BIMReview
                 teklaModelGrid.CoordinateX.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
             List<double> yCoordinates = ProcessGridCoordinates(
                 teklaModelGrid.CoordinateY.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
-            List<double> zCoordinates = ProcessGridCoordinates(
-                teklaModelGrid.CoordinateZ.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
+            // Z levels are absolute values, not increments.
+            List<double> zCoordinates = teklaModelGrid.CoordinateZ.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)
+                .Select(z => double.Parse(z, CultureInfo.InvariantCulture)).ToList();
 
             List<string> xLabels = new List<string>(
                 teklaModelGrid.LabelX.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
@@ -413,7 +414,7 @@ namespace BIMReview
                 Vector3 temp = rebarVector.GetNormalizedCopy();
 
                 AC.Shared.Geometry.SolidModel.Face rebarFace = new AC.Shared.Geometry.SolidModel.Face(
-                    new AC.Shared.Geometry.SolidModel.Plane(temp, temp % Vector3.Zero));
+                    new AC.Shared.Geometry.SolidModel.Plane(temp, temp % startPoint));
 
                 AC.Shared.Geometry.SolidModel.Loop loop = rebarFace.AddLoop();
                 // A direction perpendicular to the segment places the seam vertex on the circle.

@@ -545,7 +545,7 @@ namespace BIMReview
 			}
 
 			//Drawing Revision Number
-			if (hasStringReportProperties && intReportProperties.ContainsKey(TeklaAttributes.DrawingRevisionNumberReportKey))
+			if (hasIntReportProperties && intReportProperties.ContainsKey(TeklaAttributes.DrawingRevisionNumberReportKey))
 			{
 				struwalkerEntity.SetAttribute(DrawingRevisionNumberAttributeKey, intReportProperties[TeklaAttributes.DrawingRevisionNumberReportKey]);
 			}

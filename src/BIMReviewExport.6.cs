@@ -969,11 +969,10 @@ namespace BIMReview
                 // line.
                 ArrayList points = solid.Intersect(pMi, pPlus);
 
-                // An odd count stops the scan, so the positions after this one are not counted and
-                // only the holes found so far are returned.
+                // An odd count skips this position; the positions after it are still counted.
                 if (points.Count % 2 != 0)// point count should always be even
                 {
-                    break;
+                    continue;
                 }
 
                 // Each entry and exit pair is one hole, so a bolt passing through two separate
@@ -1013,10 +1012,9 @@ namespace BIMReview
             // it from the solid, and profiles with web and flanges use their own rule.
             double holeHeight = GetHoleHeight(teklaModel, teklaPart, bolt);
 
-            // The squared radius is rounded to a whole number before use, so a 22 mm hole gives
-            // 121 and an area of about 380.13, while a 21 mm hole gives 110.25, which rounds to
-            // 110.
-            double squareOFCenterToEdge = Math.Round(Math.Pow(holeDiameter / 2, 2));
+            // The squared radius: a 22 mm hole gives 121 and an area of about 380.13, a 21 mm
+            // hole 110.25.
+            double squareOFCenterToEdge = Math.Pow(holeDiameter / 2, 2);
             area = Math.PI * squareOFCenterToEdge;
             // The volume uses the cross-section before line 914 changes it, so this line must stay
             // ahead of it.

@@ -183,10 +183,10 @@ namespace BIMReview
                             // the count is odd, e.g. 3 points give entries at indexes 0 and 2.
                             var d = Distance.PointToPoint((Point) intersection[2*i], bp);
                             var direction = new Vector((Point) intersection[2*i] - bp);
-                            // The distance is made negative only when the entry point lies exactly
-                            // opposite the bolt normal, so parts sort by signed position along the
-                            // bolt axis.
-                            if (Vector.Dot(normal.GetNormal(), direction.GetNormal()) == -1)
+                            // The distance is made negative when the entry point lies behind the
+                            // bolt position along the bolt normal, so parts sort by signed position
+                            // along the bolt axis.
+                            if (Vector.Dot(normal.GetNormal(), direction.GetNormal()) < 0)
                                 d = -d;
                             if (!intersectedDistances.ContainsKey(d))
                                 intersectedDistances.Add(d, p);
@@ -502,7 +502,7 @@ namespace BIMReview
                         if (templatePartValues.ContainsKey(name) || templatePartValues.ContainsKey(title2Title3))
                         {
                             plotFileNameTemplate = plotFileNameTemplate.Replace("%" + name + "%",
-                                isTitle2Title3 ? templatePartValues[title2Title3].ToString() : templatePartValues[name].ToString());
+                                isTitle2Title3 && templatePartValues.ContainsKey(title2Title3) ? templatePartValues[title2Title3].ToString() : templatePartValues[name].ToString());
                             // Skips the clearing branches below once the token has a part value.
                             continue;
                         }

@@ -942,7 +942,7 @@ namespace BIMReview
             if (File.Exists(nonWorkingDaysFilePath))
             {
                 string line = null;
-                TextReader textReader = new StreamReader(nonWorkingDaysFilePath);
+                using (TextReader textReader = new StreamReader(nonWorkingDaysFilePath))
 
                 // Lines outside a BEGIN:VEVENT / END:VEVENT block are ignored.
                 while ((line = textReader.ReadLine()) != null)

@@ -287,9 +287,8 @@ namespace BIMReview
 					{
 						DrawingOutputFolder = teklaModel.GetInfo().ModelPath;
 					}
-					// Unlike the part branch, an empty resolved name is not rejected here, so the
-					// search then uses the bare ".*" pattern.
-					if (Directory.Exists(DrawingOutputFolder))
+					// As in the part branch, an empty resolved name attaches no drawing.
+					if (Directory.Exists(DrawingOutputFolder) && !string.IsNullOrWhiteSpace(pattern))
 					{
 						DirectoryInfo outputDirectory = new DirectoryInfo(DrawingOutputFolder);
 						FileInfo[] files = outputDirectory.GetFiles(pattern + ".*", SearchOption.AllDirectories);

@@ -577,9 +577,11 @@ namespace BIMReview
                                 drillHole.SlotVector = holeGroup.SlotDefinition.Length * (transformFromPart.Matrix3 * ConvertDirection(holeOriginalCoords.AxisY));
                             }
 
-                            // For slots, the start radius is the slot half-width, while the end
-                            // disc keeps the group radius.
+                            // For slots, both discs take the slot shape, vector and half-width.
                             drillHole.Radius = holeGroup.SlotDefinition.HalfWidth;
+                            holeEndOfLife.Shape = drillHole.Shape;
+                            holeEndOfLife.SlotVector = drillHole.SlotVector;
+                            holeEndOfLife.Radius = drillHole.Radius;
                         }
 
                         Drill.DrillHole(struwalkerSolid, drillHole, holeEndOfLife, false);

@@ -7,7 +7,7 @@ namespace BIMReview
   public partial class BoltSetForm : Form
   {
     #region Fields
-    private ScrewDbLis mBoltWasherNutList = null;
+    private ScrewDbLis mBoltWasherNutList = new ScrewDbLis();
 
     /// <summary>
     /// This macro text is written to disk as "Export Bolt Catalog.cs", and ExportBoltCatalog runs
@@ -92,8 +92,8 @@ namespace BIMReview
 
         Tekla.Structures.TeklaStructuresSettings.GetAdvancedOption("XS_MACRO_DIRECTORY", ref macroDirectory);
 
-        // XS_MACRO_DIRECTORY can list several folders separated by ';'. The macro is written under
-        // "modeling" in each folder that exists.
+        // XS_MACRO_DIRECTORY can list several folders separated by ';'. The macro is written in
+        // each of their "modeling" folders that exists.
         string[] macroDirectories = macroDirectory.Split(new[] { ';' },
           System.StringSplitOptions.RemoveEmptyEntries);
 
@@ -106,7 +106,7 @@ namespace BIMReview
             File.Delete(macroScript);
           }
 
-          if (Directory.Exists(directory))
+          if (Directory.Exists(Path.Combine(directory, "modeling")))
           {
             using (var streamWriter = new StreamWriter(macroScript, false))
             {

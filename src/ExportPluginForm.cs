@@ -229,7 +229,7 @@ namespace BIMReview
                     // lies inside it, so the saved setting still works if the model folder moves.
                     // For example, with model path C:\Models\Job and file
                     // C:\Models\Job\out\a.bswx, the stored value is .\out\a.bswx.
-                    if (Path.GetDirectoryName(filename).StartsWith(modelInfo.ModelPath))
+                    if ((Path.GetDirectoryName(filename) + Path.DirectorySeparatorChar).StartsWith(modelInfo.ModelPath.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar))
                     {
                         // Replace acts on every occurrence of the model path in the name, not just
                         // the leading one.

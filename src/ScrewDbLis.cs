@@ -24,12 +24,19 @@ namespace BIMReview
 
         #region Constructors
 
-        internal ScrewDbLis(string path)
+        /// <summary>
+        /// An empty catalogue, for when no screwdb.lis could be had.
+        /// </summary>
+        internal ScrewDbLis()
         {
             BoltTypes = new List<string>();
             WasherTypes = new List<string>();
             NutTypes = new List<string>();
+        }
 
+        internal ScrewDbLis(string path)
+            : this()
+        {
             foreach (string line in File.ReadAllLines(path))
             {
                 string[] fields = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);

@@ -963,7 +963,7 @@ namespace BIMReview {
                     // type of the value. The casts below hold only because a non-null value in a
                     // typed DataColumn always has that column's type.
                     if (statusRow.Table.Columns[map.Key].DataType == typeof(bool)) {
-                        teklaPart.SetUserProperty(map.Value, (bool) statusRow[map.Key] ? 0 : 1);
+                        teklaPart.SetUserProperty(map.Value, (bool) statusRow[map.Key] ? 1 : 0);
                     } else if (statusRow.Table.Columns[map.Key].DataType == typeof(double)) {
                         teklaPart.SetUserProperty(map.Value, (double) statusRow[map.Key]);
                     } else if (statusRow.Table.Columns[map.Key].DataType == typeof(int)) {
@@ -992,7 +992,7 @@ namespace BIMReview {
                 // property.
                 if (statusRow[map.Key] != DBNull.Value) {
                     if (statusRow.Table.Columns[map.Key].DataType == typeof(bool)) {
-                        teklaAssembly.SetUserProperty(map.Value, (bool) statusRow[map.Key] ? 0 : 1);
+                        teklaAssembly.SetUserProperty(map.Value, (bool) statusRow[map.Key] ? 1 : 0);
                     } else if (statusRow.Table.Columns[map.Key].DataType == typeof(double)) {
                         teklaAssembly.SetUserProperty(map.Value, (double) statusRow[map.Key]);
                     } else if (statusRow.Table.Columns[map.Key].DataType == typeof(int)) {

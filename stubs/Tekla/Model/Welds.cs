@@ -36,7 +36,7 @@ namespace Tekla.Structures.Model
             WELD_TYPE_MELT_THROUGH,
             STEEP_FLANKED_BEVEL_GROOVE_SINGLE_V_BUTT,
             STEEP_FLANKED_BEVEL_GROOVE_SINGLE_BEVEL_BUTT,
-            WELD_TYPE_EDGE,
+            EDGE,
             ISO_SURFACING,
             FOLD,
             INCLINED
