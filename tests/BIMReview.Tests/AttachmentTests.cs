@@ -61,7 +61,7 @@ namespace BIMReview.Tests
       }
     }
 
-    /// <summary>GetDrawingPlotFileName on a drawing named [A.A1], titled Frame, user field 1 U1, user property COMMENT Roof.</summary>
+    /// <summary>GetDrawingPlotFileName on a drawing named [A.A1], titled Frame, user field 1 U1, user properties COMMENT Roof and USER:NOTE Own.</summary>
     [Theory]
     [InlineData("%NAME.-%", 0, "A-A1")]
     [InlineData("%DRAWING_NAME.%", 0, "AA1")]
@@ -74,6 +74,7 @@ namespace BIMReview.Tests
     [InlineData("%NAME.-%_%COMMENT%_%PROJECT:COMMENT%", 0, "A-A1_Roof_Roof")]
     [InlineData("%NAME.-%%REV_MARK%%DRAWING.REVISION.MARK%", 0, "A-A1")]
     [InlineData("%NAME.-%_%PHASE%", 0, "A-A1_PHASE")]
+    [InlineData("%NAME.-%_%USER:NOTE%", 0, "A-A1_Own")]
     public void PlotFileNameResolvesThePattern(string pattern, int revision, string expected)
     {
       var export = new BIMReviewExport();
@@ -81,7 +82,7 @@ namespace BIMReview.Tests
       var values = new Hashtable
       {
         { "DRAWING.NAME_BASE", "[A.A1]" }, { "DRAWING.REVISION.NUMBER", revision }, { "DRAWING.TITLE", "Frame" },
-        { "DRAWING.USERDEFINED.DRAWING_USERFIELD_1", "U1" }, { "COMMENT", "Roof" }
+        { "DRAWING.USERDEFINED.DRAWING_USERFIELD_1", "U1" }, { "COMMENT", "Roof" }, { "USER:NOTE", "Own" }
       };
       MethodInfo method = typeof(BIMReviewExport).GetMethod("GetDrawingPlotFileName", BindingFlags.NonPublic | BindingFlags.Instance);
       Assert.Equal(expected, method.Invoke(export, new object[] { pattern, names, values }));
@@ -89,7 +90,7 @@ namespace BIMReview.Tests
 
     /// <summary>
     /// Only weekday schedules of nonworkingdays.nwd reach the charts, a weekday's periods gathered in
-    /// one list; without the file no chart is written.
+    /// one list; without the file no chart is written. The file is closed after the read.
     /// </summary>
     [Theory]
     [InlineData(null, "")]
@@ -100,6 +101,12 @@ namespace BIMReview.Tests
       {
         Assert.Equal(expected, string.Join("|", Charts(Export(model)).Take(1).SelectMany(c => c.Element("Calendar").Elements()).Select(d =>
           $"{d.Attribute("Name").Value} {d.Attribute("Working").Value} {string.Join(" ", d.Attribute("Times").Value.Split(' ').Select(t => t.Substring(11, 5)))}")));
+        if (events != null)
+        {
+          typeof(BIMReviewExport).GetMethod("ReadNonWorkingDaysFile", BindingFlags.NonPublic | BindingFlags.Instance)
+            .Invoke(new BIMReviewExport(), new object[] { new Tekla.Structures.Model.Model() });
+          File.Open(Path.Combine(model.Folder, "nonworkingdays.nwd"), FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
+        }
       }
     }
 

@@ -20,9 +20,6 @@ namespace BIMReview.Tests
   {
     private const string Slotted = "30.HoleType=HOLE_TYPE_SLOTTED|30.Hole1=true|30.SlottedHoleX=10";
 
-    private static readonly string mBoltSets = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
-      "BrivoRix Ltd/BIMReview/Tekla/Bolt.sets");
-
     /// <summary>
     /// Split off, one bolt entity holds every item; split on, washers and nuts go to child
     /// entities unless they belong to the bolt set matched in Bolt.sets (bolt standard and nut
@@ -37,21 +34,8 @@ namespace BIMReview.Tests
     [InlineData(1, "7990,,7990", new[] { "7990 (Set) [M20]: 109-169 r10, 111-127 r17.32, 169-182 r17.32", "+7989: 165-169 r18.5", "+7989: 127-131 r18.5" })]
     public void ExportWritesBoltStackSplitAndNamedBySet(int splitBolts, string boltSet, string[] expected)
     {
-      string backup = mBoltSets + ".bt-backup";
-      string root = Path.GetDirectoryName(Path.GetDirectoryName(Path.GetDirectoryName(mBoltSets)));
-      bool rootExisted = Directory.Exists(root);
-      bool existed = File.Exists(mBoltSets);
-      if (existed)
+      using (boltSet != null ? new SavedBoltSets("M20", boltSet) : new SavedBoltSets())
       {
-        File.Move(mBoltSets, backup);
-      }
-      try
-      {
-        if (boltSet != null)
-        {
-          Directory.CreateDirectory(Path.GetDirectoryName(mBoltSets));
-          new XElement("BoltSets", new XElement("BoltSet", new XAttribute("Name", "M20"), new XAttribute("Type", boltSet))).Save(mBoltSets);
-        }
         StruWalkerModel model = Export("", splitBolts);
         Entity bolt = model.Entities.Single(e => e.GetAttribute("ID", out int id) && id == 30);
         Assert.Equal(expected, Fasteners(model));
@@ -59,17 +43,24 @@ namespace BIMReview.Tests
         Assert.True(bolt.GetAttribute("Bolt Type", out string type) && type == "Site");
         Assert.True(bolt.GetAttribute("Assembly Number", out string assembly) && assembly == "A1");
       }
-      finally
+    }
+
+    /// <summary>
+    /// The matched set gives the bolt the washer and nut attributes of the slots it matched
+    /// ("set washer type/nut type", '-' for none); a set rejected before it leaves no slot behind.
+    /// </summary>
+    [Theory]
+    [InlineData("30.Washer1=false|30.WASHER2.TYPE=W2", new[] { "M20", "7990,W2,7990" }, "M20 W2/7990")]
+    [InlineData("30.Washer1=false|30.Washer2=false|30.Washer3=true|30.WASHER3.TYPE=W3", new[] { "M20", "7990,W3,7990" }, "M20 W3/7990")]
+    [InlineData("30.Nut2=true|30.NUT2.TYPE=N2", new[] { "M20", "7990,7989,N2" }, "M20 7989/N2")]
+    [InlineData("", new[] { "M20", "7990,7989,934", "Plain", "7990,,7990" }, "Plain -/7990")]
+    public void BoltSetTakesTheWasherAndNutOfItsMatchedSlots(string changes, string[] sets, string expected)
+    {
+      using (new SavedBoltSets(sets))
       {
-        File.Delete(mBoltSets);
-        if (existed)
-        {
-          File.Move(backup, mBoltSets);
-        }
-        else if (!rootExisted && Directory.Exists(root))
-        {
-          Directory.Delete(root, true);
-        }
+        Entity bolt = Part(Export(changes), 30);
+        string Text(string key) => bolt.GetAttribute(key, out string value) ? value : "-";
+        Assert.Equal(expected, $"{Text("Bolt Set")} {Text("Washer Type")}/{Text("Nut Type")}");
       }
     }
 
@@ -86,7 +77,7 @@ namespace BIMReview.Tests
     }
 
     /// <summary>
-    /// Column 1 loses holes * depth discs of the 22 mm hole (pi * 121, the squared radius rounded)
+    /// Column 1 loses holes * depth discs of the 22 mm hole (pi * 121)
     /// from its volume, and two discs less the bore wall from its area; only a plate ("B") loses
     /// the weight too. Its report gives flange 15 and web 9 where the solid has 14 and 8.5.
     /// </summary>
@@ -107,20 +98,22 @@ namespace BIMReview.Tests
     }
 
     /// <summary>
-    /// Plate 4 (20 thick) loses four holes of plan area plan and bore wall perimeter from its
-    /// volume, area and weight; a slot flagged on the second part (the column) leaves it round.
+    /// Plate 4 (20 thick) loses four holes of plan area plan, bore wall perimeter and depth from
+    /// its volume, area and weight; a slot flagged on the second part (the column) leaves it
+    /// round, and a slightly tilted group still bolts the plate first.
     /// </summary>
     [Theory]
     [InlineData("", Math.PI * 121, Math.PI * 22)]
     [InlineData(Slotted, Math.PI * 121 + 220, Math.PI * 22 + 20)]
+    [InlineData(Slotted + "|30.axisY=0.01 -1 0", Math.PI * 121 + 220, Math.PI * 22 + 20, 20.00099997500125)]
     [InlineData(Slotted + "|30.SlottedHoleY=4", 32 * 26 - 0.858407346410207 * 121, Math.PI * 22 + 21.540659228538015)]
     [InlineData("30.HoleType=HOLE_TYPE_SLOTTED|30.Hole2=true|30.SlottedHoleX=10", Math.PI * 121, Math.PI * 22)]
-    public void PlateHolesComeOffAreaVolumeAndWeight(string changes, double plan, double perimeter)
+    public void PlateHolesComeOffAreaVolumeAndWeight(string changes, double plan, double perimeter, double depth = 20)
     {
       Entity plate = Part(Export(changes), 4);
-      Assert.Equal(1600000 - 4 * plan * 20, Quantity(plate, "Volume"), 3);
-      Assert.Equal(184000 - 4 * (2 * plan - perimeter * 20), Quantity(plate, "Area"), 3);
-      Assert.Equal(12.56 - 7850e-9 * 4 * plan * 20, Quantity(plate, "Weight"), 6);
+      Assert.Equal(1600000 - 4 * plan * depth, Quantity(plate, "Volume"), 3);
+      Assert.Equal(184000 - 4 * (2 * plan - perimeter * depth), Quantity(plate, "Area"), 3);
+      Assert.Equal(12.56 - 7850e-9 * 4 * plan * depth, Quantity(plate, "Weight"), 6);
     }
 
     /// <summary>
@@ -144,10 +137,11 @@ namespace BIMReview.Tests
     /// group of the part has a wider hole around it; a countersunk bolt narrows the head-side hole.
     /// </summary>
     [Theory]
-    [InlineData("", 12, "4 Round 11/11 0, 4 Round 7/7 0 | 4 Round 11/11 0, 4 Round 7/7 0")]
-    [InlineData(Slotted, 12, "4 Round 11/11 10 | 4 Round 11/11 0")]
-    [InlineData(Slotted, 20, "4 Round 11/11 0, 4 Round 11/11 10 | 8 Round 11/11 0")]
-    [InlineData("Bolt.headType=CSK|Bolt.headAcross=32", 0, "4 Round 11/5.5 0 | 4 Round 11/11 0")]
+    [InlineData("", 12, "4 Round/Round 11/11 0/0, 4 Round/Round 7/7 0/0 | 4 Round/Round 11/11 0/0, 4 Round/Round 7/7 0/0")]
+    [InlineData(Slotted, 12, "4 Round/Round 11/11 10/10 | 4 Round/Round 11/11 0/0")]
+    [InlineData(Slotted, 20, "4 Round/Round 11/11 0/0, 4 Round/Round 11/11 10/10 | 8 Round/Round 11/11 0/0")]
+    [InlineData("Bolt.headType=CSK|Bolt.headAcross=32", 0, "4 Round/Round 11/5.5 0/0 | 4 Round/Round 11/11 0/0")]
+    [InlineData(Slotted + "|30.SlottedHoleY=4", 0, "4 Square/Square 13/13 6/6 | 4 Round/Round 11/11 0/0")]
     public void ComplexGroupsEliminateHolesInside(string changes, int secondSize, string expected)
     {
       StruWalkerModel model = Export(changes, 0, doc =>
@@ -254,7 +248,7 @@ namespace BIMReview.Tests
       }).ToArray();
 
     private static string Holes(Entity part) => string.Join(", ", part.Body.SourceSolid.Holes
-      .Select(h => FormattableString.Invariant($"{h.Item1.Shape} {h.Item1.Radius:0.##}/{h.Item2.Radius:0.##} {h.Item1.SlotVector.Length():0.##}"))
+      .Select(h => FormattableString.Invariant($"{h.Item1.Shape}/{h.Item2.Shape} {h.Item1.Radius:0.##}/{h.Item2.Radius:0.##} {h.Item1.SlotVector.Length():0.##}/{h.Item2.SlotVector.Length():0.##}"))
       .GroupBy(h => h).Select(g => g.Count() + " " + g.Key).OrderBy(s => s, StringComparer.Ordinal));
 
     /// <summary>The slot vector of the part's drilled holes in global coordinates.</summary>

@@ -135,17 +135,13 @@ namespace BIMReview.Tests
     {
       string macros = Path.Combine(Path.GetTempPath(), "bimreview-macros-" + Guid.NewGuid().ToString("N"));
       Directory.CreateDirectory(Path.Combine(macros, "modeling"));
-      string sets = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "BrivoRix Ltd", "BIMReview", "Tekla", "Bolt.sets");
-      string backup = File.Exists(sets) ? File.ReadAllText(sets) : null;
-      if (backup != null)
-      {
-        File.Delete(sets);
-      }
+      Directory.CreateDirectory(macros + "-bare");
       var items = new List<string>();
       try
       {
+        using (new SavedBoltSets())
         using (var model = new TestModel(d => d.Descendants("Option").Single(o => (string)o.Attribute("name") == "XS_MACRO_DIRECTORY")
-          .SetAttributeValue("value", macros + ";" + macros + "-missing")))
+          .SetAttributeValue("value", macros + ";" + macros + "-missing;" + macros + "-bare")))
         using (ExportPluginForm form = Open())
         {
           using (new ModalAnswer(f =>
@@ -164,7 +160,7 @@ namespace BIMReview.Tests
           Assert.Contains("acmd_export_screw_database", File.ReadAllText(Path.Combine(macros, "modeling", "Export Bolt Catalog.cs")));
           Assert.True(File.Exists(Path.Combine(model.Folder, "screwdb.lis")));
           Assert.Equal(new[] { "7990", "7989", "7990" }, items);
-          Assert.Equal("7990,7989,7990", (string)XElement.Load(sets).Element("BoltSet").Attribute("Type"));
+          Assert.Equal("7990,7989,7990", (string)XElement.Load(SavedBoltSets.SetsFile).Element("BoltSet").Attribute("Type"));
 
           using (new ModalAnswer())
           {
@@ -177,14 +173,25 @@ namespace BIMReview.Tests
       finally
       {
         Directory.Delete(macros, true);
-        if (backup != null)
-        {
-          File.WriteAllText(sets, backup);
-        }
-        else if (File.Exists(sets))
-        {
-          File.Delete(sets);
-        }
+        Directory.Delete(macros + "-bare", true);
+      }
+    }
+
+    /// <summary>
+    /// With no model, so no screw catalogue, the bolt set form still opens and lists the saved
+    /// sets, their types the only items.
+    /// </summary>
+    [Fact]
+    public void BoltSetFormWithoutACatalogueListsTheSavedSets()
+    {
+      Environment.SetEnvironmentVariable("TEKLA_MODEL_PATH", null);
+      using (new SavedBoltSets("Site set", "7990,7989,7990"))
+      using (var form = new BoltSetForm())
+      {
+        var grid = Find<DataGridView>(form, "mBoltSetGridView");
+        Assert.Equal("Site set 7990 7989 7990", string.Join(" ", grid.Rows[0].Cells.Cast<DataGridViewCell>().Select(c => c.Value)));
+        Assert.Equal(new[] { "7990", "7989", "7990" },
+          grid.Columns.Cast<DataGridViewColumn>().Skip(1).Select(c => string.Join(" ", ((DataGridViewComboBoxColumn)c).Items.Cast<string>())));
       }
     }
 

@@ -100,15 +100,18 @@ namespace BIMReview.Tests
     }
 
     [Fact]
-    public void GridCoordinatesAreRunningTotalsWithRepeats()
+    public void GridCoordinatesAreRunningTotalsWithRepeatsAndLevelsAbsolute()
     {
       using (var model = new TestModel(d =>
       {
         d.Root.Element("Objects").Element("Grid").SetAttributeValue("coordinateX", "0 2*3000 4500");
         d.Root.Element("Objects").Element("Grid").SetAttributeValue("labelX", "A B D E");
+        d.Root.Element("Objects").Element("Grid").SetAttributeValue("coordinateZ", "0 4000 8000");
+        d.Root.Element("Objects").Element("Grid").SetAttributeValue("labelZ", "+0 +4000 +8000");
       }))
       {
         Grid grid = Export(model).Grid;
+        Assert.Equal(new[] { 0.0, 4000, 8000 }, new[] { "+0", "+4000", "+8000" }.Select(label => grid.GridLevels[label]));
         Assert.Equal(new[] { 0.0, 3000, 6000, 10500 }, "ABDE".Select(label => grid.Lines.Single(l => l.Label == label.ToString()).Start.X));
         GridLine line = grid.Lines.Single(l => l.Label == "1");
         Assert.Equal(-2000, line.Start.X);

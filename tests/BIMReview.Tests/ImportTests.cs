@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using AC.Applications.StruWalker.Controls;
@@ -111,6 +113,41 @@ namespace BIMReview.Tests
           Assert.Equal(stored, (string)property.Attribute("value"));
         }
       }
+    }
+
+    /// <summary>
+    /// A status row's flag is written as 1 for true, as the import reads it, on parts and on
+    /// assemblies; empty columns leave the model's values alone.
+    /// </summary>
+    [Fact]
+    public void StatusRowFlagsAreWrittenAsOneForTrue()
+    {
+      using (var model = new TestModel())
+      {
+        var host = new Model();
+        var part = (Part)host.SelectModelObject(new Identifier(3));
+        var assembly = (Tekla.Structures.Model.Assembly)host.SelectModelObject(new Identifier(10));
+        UserAttributeLogic.SetStrumisRoleAttributes(part, StatusRow("StrumisStatusStatusRolePartAttributeMap", "OnHold"));
+        UserAttributeLogic.SetStrumisRoleAttributes(assembly, StatusRow("StrumisStatusStatusRoleAssemblyAttributeMap", "OnSite"));
+        host.CommitChanges();
+
+        Assert.Equal("1", model.UserProperty(3, "SM_PART_ON_HOLD"));
+        Assert.Equal("1", model.UserProperty(10, "SM_ON_SITE"));
+        Assert.Null(model.UserProperty(3, "SM_PART_FAB_BY"));
+      }
+    }
+
+    /// <summary>A row with a column for each key of the status map, all empty but the flag, which is true.</summary>
+    private static DataRow StatusRow(string map, string flag)
+    {
+      var table = new DataTable();
+      foreach (string column in ((Dictionary<string, string>)typeof(UserAttributeLogic).GetField(map, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Keys)
+      {
+        table.Columns.Add(column, column == flag ? typeof(bool) : typeof(string));
+      }
+      DataRow row = table.Rows.Add();
+      row[flag] = true;
+      return row;
     }
 
     /// <summary>

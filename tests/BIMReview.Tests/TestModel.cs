@@ -95,6 +95,47 @@ namespace BIMReview.Tests
   }
 
   /// <summary>
+  /// Bolt.sets under the common application data folder, holding the given sets (name, then
+  /// "bolt,washer,nut") or none for the test; on Dispose the file that was there before is put
+  /// back, and the folder the test made is removed.
+  /// </summary>
+  internal sealed class SavedBoltSets : IDisposable
+  {
+    internal static readonly string SetsFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
+      "BrivoRix Ltd", "BIMReview", "Tekla", "Bolt.sets");
+
+    private static readonly string mRoot = Path.GetDirectoryName(Path.GetDirectoryName(Path.GetDirectoryName(SetsFile)));
+
+    private readonly bool mRootExisted = Directory.Exists(mRoot);
+
+    private readonly string mBackup = File.Exists(SetsFile) ? File.ReadAllText(SetsFile) : null;
+
+    internal SavedBoltSets(params string[] sets)
+    {
+      Directory.CreateDirectory(Path.GetDirectoryName(SetsFile));
+      File.Delete(SetsFile);
+      if (sets.Length > 0)
+      {
+        new XElement("BoltSets", Enumerable.Range(0, sets.Length / 2).Select(i =>
+          new XElement("BoltSet", new XAttribute("Name", sets[2 * i]), new XAttribute("Type", sets[2 * i + 1])))).Save(SetsFile);
+      }
+    }
+
+    public void Dispose()
+    {
+      File.Delete(SetsFile);
+      if (mBackup != null)
+      {
+        File.WriteAllText(SetsFile, mBackup);
+      }
+      else if (!mRootExisted)
+      {
+        Directory.Delete(mRoot, true);
+      }
+    }
+  }
+
+  /// <summary>
   /// Answers the modal windows the code opens while it runs on this thread: each open modal form
   /// is handed to the answer (which may fill it in), then closed; the texts of message boxes are
   /// kept.
