@@ -247,9 +247,9 @@ namespace BIMReview
 
         private void SlottedBoltAreaVolume(BoltGroup bolt, Dictionary<Identifier, int> slottedPartIdentifiers, Part teklaPart, double holeHeight, double boltGroupDiameter, out double area, out double volume)
         {
-            // Round hole plan area from the rounded squared radius, e.g. diameter 22 gives pi *
-            // 121, about 380.13.
-            area = Math.PI * Math.Round(Math.Pow(boltGroupDiameter / 2, 2));
+            // Round hole plan area from the squared radius, e.g. diameter 22 gives pi * 121, about
+            // 380.13.
+            area = Math.PI * Math.Pow(boltGroupDiameter / 2, 2);
 
             double slotDimensionX = 0;
             double slotDimensionY = 0;
@@ -257,7 +257,7 @@ namespace BIMReview
             switch (SlottedDirectionType(slotDimensionX, slotDimensionY))
             {
                 case SlotDirection.SlotOnBothAxes:
-                    double AreaOfQuarterCircle = Math.Round(Math.Pow(boltGroupDiameter / 2, 2));
+                    double AreaOfQuarterCircle = Math.Pow(boltGroupDiameter / 2, 2);
                     double pX = slotDimensionX + boltGroupDiameter;
                     double pY = slotDimensionY + boltGroupDiameter;
                     area = (pX * pY) - (0.858407346410207 * AreaOfQuarterCircle);
