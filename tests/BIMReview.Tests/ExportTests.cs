@@ -170,6 +170,27 @@ namespace BIMReview.Tests
       }
     }
 
+    /// <summary>
+    /// Integer flags among the user attributes (1 set, 0 not) come out as true and false, on parts
+    /// and on assemblies.
+    /// </summary>
+    [Fact]
+    public void IntegerFlagsExportAsTrueForOne()
+    {
+      XElement Flag(string name) => new XElement("User", new XAttribute("name", name), new XAttribute("type", "int"), new XAttribute("value", "1"));
+      using (var model = new TestModel(d =>
+      {
+        Report(d, 3, "PART_POS").Parent.Add(Flag("SM_PART_ON_HOLD"));
+        Report(d, 10, "ASSEMBLY_POS").Parent.Add(Flag("SM_ASS_INVOICED"));
+      }))
+      {
+        StruWalkerModel result = Export(model);
+        Assert.Equal("True", Text(Part(result, "B1"), "EUAOn Hold"));
+        Assert.Equal("False", Text(result.Entities.First(e => Text(e, "EUAOn Site") != null), "EUAOn Site"));
+        Assert.Equal("True", Text(result.Assemblies.Single(a => Text(a, "Mark") == "A1"), "EUAInvoiced"));
+      }
+    }
+
     [Theory]
     [InlineData("2", 255, 0, 0)]
     [InlineData("15", 128, 128, 128)]
