@@ -130,15 +130,15 @@ namespace BIMReview
 
 						#region Part Drawing & Reinforcement
 						bool isConcrete = false;
-						MaterialItemEnumerator materilaItems = new CatalogHandler().GetMaterialItems();
+						MaterialItemEnumerator materialItems = new CatalogHandler().GetMaterialItems();
 						// The whole catalog is scanned, and the last material item with a matching
 						// name decides the flag; a part whose material is not in the catalog is
 						// treated as non-concrete.
-						while (materilaItems.MoveNext())
+						while (materialItems.MoveNext())
 						{
-							if (materilaItems.Current.MaterialName == teklaPart.Material.MaterialString)
+							if (materialItems.Current.MaterialName == teklaPart.Material.MaterialString)
 							{
-								isConcrete = materilaItems.Current.Type == MaterialItem.MaterialItemTypeEnum.MATERIAL_CONCRETE;
+								isConcrete = materialItems.Current.Type == MaterialItem.MaterialItemTypeEnum.MATERIAL_CONCRETE;
 							}
 						}
 
@@ -245,13 +245,13 @@ namespace BIMReview
 				mAssemblyMap.Add(teklaAssembly.Identifier.ID, result);
 
 				// test for sub assemblies
-				Assembly parentAssembly = null;
+				Assembly subAssembly = null;
 				foreach (Tekla.Structures.Model.Assembly secondaryAssembly in teklaAssembly.GetSubAssemblies())
 				{
-					parentAssembly = this.ProcessAssembly(secondaryAssembly, struwalkerModel, teklaModel);
+					subAssembly = this.ProcessAssembly(secondaryAssembly, struwalkerModel, teklaModel);
 					// Each sub-assembly is linked to this assembly as its parent, including one
 					// that was already in the map.
-					parentAssembly.ParentAssembly = result;
+					subAssembly.ParentAssembly = result;
 				}
 
 				// test for parts
@@ -472,12 +472,12 @@ namespace BIMReview
 			// assign attributes
 			if (weldElement != null)
 			{
-				Hashtable weldData2 = new Hashtable();
-				teklaWeld.GetStringReportProperties(TeklaAttributes.PartStringReportProperties, ref weldData2);
+				Hashtable weldReportProperties = new Hashtable();
+				teklaWeld.GetStringReportProperties(TeklaAttributes.PartStringReportProperties, ref weldReportProperties);
 				// The weld's GUID report property becomes both its instance ID and its unique
 				// identifier.
-				weldElement.SetInstanceID(weldData2[TeklaAttributes.GuidReportKey].ToString());
-				weldElement.SetAttribute(UniqueIdentifierAttributeKey, weldData2[TeklaAttributes.GuidReportKey].ToString());
+				weldElement.SetInstanceID(weldReportProperties[TeklaAttributes.GuidReportKey].ToString());
+				weldElement.SetAttribute(UniqueIdentifierAttributeKey, weldReportProperties[TeklaAttributes.GuidReportKey].ToString());
 				weldElement.DisplayColor = System.Drawing.Color.Magenta;
                 weldElement.SetHistory(Weld.WeldHistoryEnum.Executed, false);
 				weldElement.SetAttribute(IdentifierAttributeKey, teklaWeld.Identifier.ID);
