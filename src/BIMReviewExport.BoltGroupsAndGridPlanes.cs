@@ -34,7 +34,7 @@ namespace BIMReview
 		double length = (double)double_report_properties["LENGTH"];
 		double diameter = (double)double_report_properties["DIAMETER"];
 		string name = string_report_properties["NAME"] as string;
-		string mWasherType = string_report_properties["WASHER.NAME"] as string;
+		string washerType = string_report_properties["WASHER.NAME"] as string;
 		string nut_type = string_report_properties["NUT.NAME"] as string;
 
 		Tekla.Structures.Geometry3d.CoordinateSystem teklaCoordinates = teklaBoltGroup.GetCoordinateSystem();
@@ -59,10 +59,10 @@ namespace BIMReview
 		    // The part is exported first, so that mPartMap can hold the entity for PartToBoltTo
 		    // when it is looked up below.
 		    ProcessPart(part, struwalkerModel, teklaModel);
-		    var boltCollection = mBoltHoleManager.GetHoleCollection(part.Identifier.ID, teklaBoltGroup.Identifier.ID);
-		    if (boltCollection != null)
+		    var holeCollection = mBoltHoleManager.GetHoleCollection(part.Identifier.ID, teklaBoltGroup.Identifier.ID);
+		    if (holeCollection != null)
 		    {
-			foreach (BoltHole boltHole in boltCollection)
+			foreach (BoltHole boltHole in holeCollection)
 			{
 			    // Project each hole's start and end onto the group's local Z axis, as offsets from
 			    // the group origin. The top of the stack comes from the hole starts and the bottom
@@ -118,7 +118,7 @@ namespace BIMReview
 		    {
 			// One washer type and size is shared by all three washer positions, and the nut size
 			// is shared by both nuts.
-			mBoltHoleManager.GetWasherParameters(mWasherType, diameter, out washerThickness, out washerInnerWidth, out washerOuterWidth);	    
+			mBoltHoleManager.GetWasherParameters(washerType, diameter, out washerThickness, out washerInnerWidth, out washerOuterWidth);	    
 		    }
 		    if(teklaBoltGroup.Nut1 || teklaBoltGroup.Nut2)
 		    {
@@ -131,7 +131,7 @@ namespace BIMReview
 			this.mPartMap.TryGetValue(teklaBoltGroup.PartToBoltTo.Identifier.ID, out structureEntity);
 		    }
 
-		    Dictionary<string, Tuple<string, string, string>> result = new Dictionary<string, Tuple<string, string, string>>();
+		    Dictionary<string, Tuple<string, string, string>> boltSetDefinitions = new Dictionary<string, Tuple<string, string, string>>();
 		    // Bolt sets come from a file under the machine-wide application data folder. If the
 		    // file is absent, no set is matched and every item is handled as unmatched.
 		    string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"BrivoRix Ltd\BIMReview\");
@@ -146,7 +146,7 @@ namespace BIMReview
 			    // Each Type attribute must hold at least three comma-separated fields: bolt
 			    // standard, washer type and nut type. A duplicate Name makes Dictionary.Add throw,
 			    // and a missing attribute makes .Value throw.
-			    result.Add(element.Attribute("Name").Value, Tuple.Create(boltParts[0], boltParts[1], boltParts[2]));
+			    boltSetDefinitions.Add(element.Attribute("Name").Value, Tuple.Create(boltParts[0], boltParts[1], boltParts[2]));
 			}
 		    }
 
@@ -154,13 +154,13 @@ namespace BIMReview
 		    string boltConfigurationName = string.Empty;
 		    int washerConfig = 0;
 		    int nutConfig = 0;
-		    if (result.Count > 0)
+		    if (boltSetDefinitions.Count > 0)
 		    {
 			Hashtable hashtable = new Hashtable();
 			bool valid = teklaBoltGroup.GetStringReportProperties(TeklaAttributes.BoltSetStringReportProperties, ref hashtable);
 			if (valid)
 			{
-			    foreach (KeyValuePair<string, Tuple<string, string, string>> config in result)
+			    foreach (KeyValuePair<string, Tuple<string, string, string>> config in boltSetDefinitions)
 			    {
 				bool boltStandardMatched = false;
 				bool matchedWasher = false;
@@ -219,11 +219,11 @@ namespace BIMReview
 			}
 		    }
 		    
-		    BrepSolid washerBrep1 = null;
-		    BrepSolid washerBrep2 = null;
-		    BrepSolid washerBrep3 = null;
-		    BrepSolid nutBrep1 = null;
-		    BrepSolid nutBrep2 = null;
+		    BrepSolid splitWasher1Solid = null;
+		    BrepSolid splitWasher2Solid = null;
+		    BrepSolid splitWasher3Solid = null;
+		    BrepSolid splitNut1Solid = null;
+		    BrepSolid splitNut2Solid = null;
 		    foreach (Tekla.Structures.Geometry3d.Point teklaCentralPosition in teklaBoltGroup.BoltPositions)
 		    {    
 			Vector3 centralPosition = ConvertPosition(teklaCentralPosition);
@@ -248,11 +248,11 @@ namespace BIMReview
 				    // solid.
 				    if(!boltConfigurationFound || (boltConfigurationFound && washerConfig != 1))
 				    {
-					if(washerBrep1 == null)
+					if(splitWasher1Solid == null)
 					{
-					    washerBrep1 = new BrepSolid();
+					    splitWasher1Solid = new BrepSolid();
 					}
-					washerBrep1.MoveLumps(brepWasher1);
+					splitWasher1Solid.MoveLumps(brepWasher1);
 				    }
 				    else
 				    {
@@ -279,10 +279,10 @@ namespace BIMReview
 
 			    if (screwType == ScrewItemType.BoltXOX)
 			    {
-				BrepSolid brepHexNut = mBoltLogic.CreateHexNut(CSb, headWidth, headThickness);
-				if (brepHexNut != null)
+				BrepSolid brepHexHead = mBoltLogic.CreateHexNut(CSb, headWidth, headThickness);
+				if (brepHexHead != null)
 				{
-				    brepSolid.MoveLumps(brepHexNut);
+				    brepSolid.MoveLumps(brepHexHead);
 				}
 			    }
 			    else
@@ -320,11 +320,11 @@ namespace BIMReview
 				{
 				    if (!boltConfigurationFound || (boltConfigurationFound && washerConfig != 2))
 				    {
-					if (washerBrep2 == null)
+					if (splitWasher2Solid == null)
 					{
-					    washerBrep2 = new BrepSolid();
+					    splitWasher2Solid = new BrepSolid();
 					}
-					washerBrep2.MoveLumps(brepWasher2);
+					splitWasher2Solid.MoveLumps(brepWasher2);
 				    }
 				    else
 				    {
@@ -348,11 +348,11 @@ namespace BIMReview
 				{
 				    if (!boltConfigurationFound || (boltConfigurationFound && washerConfig != 3))
 				    {
-					if (washerBrep3 == null)
+					if (splitWasher3Solid == null)
 					{
-					    washerBrep3 = new BrepSolid();
+					    splitWasher3Solid = new BrepSolid();
 					}
-					washerBrep3.MoveLumps(brepWasher3);
+					splitWasher3Solid.MoveLumps(brepWasher3);
 				    }
 				    else
 				    {
@@ -377,11 +377,11 @@ namespace BIMReview
 				{
 				    if (!boltConfigurationFound || (boltConfigurationFound && nutConfig != 1))
 				    {
-					if (nutBrep1 == null)
+					if (splitNut1Solid == null)
 					{
-					    nutBrep1 = new BrepSolid();
+					    splitNut1Solid = new BrepSolid();
 					}
-					nutBrep1.MoveLumps(brepNut1);
+					splitNut1Solid.MoveLumps(brepNut1);
 				    }
 				    else
 				    {
@@ -405,11 +405,11 @@ namespace BIMReview
 				{
 				    if (!boltConfigurationFound || (boltConfigurationFound && nutConfig != 2))
 				    {
-					if (nutBrep2 == null)
+					if (splitNut2Solid == null)
 					{
-					    nutBrep2 = new BrepSolid();
+					    splitNut2Solid = new BrepSolid();
 					}
-					nutBrep2.MoveLumps(brepNut2);
+					splitNut2Solid.MoveLumps(brepNut2);
 				    }
 				    else
 				    {
@@ -478,139 +478,139 @@ namespace BIMReview
 			structureEntity.ParentAssembly.AddEntity(entity);
 		    }
 		    struwalkerModel.AddEntity(entity);
-		    if(washerBrep1 != null)
+		    if(splitWasher1Solid != null)
 		    {
-			Body body1 = new Body(struwalkerModel, washerBrep1, false);
-			Entity entity1 = new Entity(struwalkerModel, body1, Matrix4.Identity, Color.Blue);
+			Body washer1Body = new Body(struwalkerModel, splitWasher1Solid, false);
+			Entity washer1Entity = new Entity(struwalkerModel, washer1Body, Matrix4.Identity, Color.Blue);
 			if (this.mUserAttributeLogic.UserAttributes.Count > 0)
 			{
-			    this.mUserAttributeLogic.ApplyUserAttributes(teklaBoltGroup, entity1, struwalkerModel);
+			    this.mUserAttributeLogic.ApplyUserAttributes(teklaBoltGroup, washer1Entity, struwalkerModel);
 			}
 			if (this.mUserAttributeLogic.ReportProperties.Count > 0)
 			{
-			    this.mUserAttributeLogic.ApplyReportProperties(teklaBoltGroup, entity1, struwalkerModel);
+			    this.mUserAttributeLogic.ApplyReportProperties(teklaBoltGroup, washer1Entity, struwalkerModel);
 			}
-			ApplyAttributes(teklaBoltGroup, entity1, structureEntity != null ? structureEntity.ParentAssembly : null, false, false);
-			ApplyWasherAttributes(teklaBoltGroup, entity1, TeklaAttributes.WasherStringReportProperties, TeklaAttributes.WasherDoubleReportProperties);			    
+			ApplyAttributes(teklaBoltGroup, washer1Entity, structureEntity != null ? structureEntity.ParentAssembly : null, false, false);
+			ApplyWasherAttributes(teklaBoltGroup, washer1Entity, TeklaAttributes.WasherStringReportProperties, TeklaAttributes.WasherDoubleReportProperties);			    
 			if (structureEntity != null && structureEntity.ParentAssembly != null)
 			{
 			    object mark;
 			    if (structureEntity.ParentAssembly.GetAttribute(BIMReviewExport.MarkAttributeKey, out mark))
 			    {
-				entity1.SetAttribute(BIMReviewExport.AssemblyNumberAttributeKey, mark);
+				washer1Entity.SetAttribute(BIMReviewExport.AssemblyNumberAttributeKey, mark);
 			    }
-			    structureEntity.ParentAssembly.AddEntity(entity1);
+			    structureEntity.ParentAssembly.AddEntity(washer1Entity);
 			}
 			// Each split washer or nut is parented to the main bolt entity, so the viewer groups
 			// them under it.
-			entity1.ParentEntity = entity;
-			struwalkerModel.AddEntity(entity1);
+			washer1Entity.ParentEntity = entity;
+			struwalkerModel.AddEntity(washer1Entity);
 		    }
-		    if(washerBrep2 != null)
+		    if(splitWasher2Solid != null)
 		    {
-			Body body2 = new Body(struwalkerModel, washerBrep2, false);
-			Entity entity2 = new Entity(struwalkerModel, body2, Matrix4.Identity, Color.Blue);
+			Body washer2Body = new Body(struwalkerModel, splitWasher2Solid, false);
+			Entity washer2Entity = new Entity(struwalkerModel, washer2Body, Matrix4.Identity, Color.Blue);
 			if (this.mUserAttributeLogic.UserAttributes.Count > 0)
 			{
-			    this.mUserAttributeLogic.ApplyUserAttributes(teklaBoltGroup, entity2, struwalkerModel);
+			    this.mUserAttributeLogic.ApplyUserAttributes(teklaBoltGroup, washer2Entity, struwalkerModel);
 			}
 			if (this.mUserAttributeLogic.ReportProperties.Count > 0)
 			{
-			    this.mUserAttributeLogic.ApplyReportProperties(teklaBoltGroup, entity2, struwalkerModel);
+			    this.mUserAttributeLogic.ApplyReportProperties(teklaBoltGroup, washer2Entity, struwalkerModel);
 			}
-			ApplyAttributes(teklaBoltGroup, entity2, structureEntity != null ? structureEntity.ParentAssembly : null, false, false);
+			ApplyAttributes(teklaBoltGroup, washer2Entity, structureEntity != null ? structureEntity.ParentAssembly : null, false, false);
 			// Each washer slot reads its own string report properties: Washer1, Two or Three. The
 			// double properties are shared.
-			ApplyWasherAttributes(teklaBoltGroup, entity2, TeklaAttributes.WasherTwoStringReportProperties, TeklaAttributes.WasherDoubleReportProperties);			    
+			ApplyWasherAttributes(teklaBoltGroup, washer2Entity, TeklaAttributes.WasherTwoStringReportProperties, TeklaAttributes.WasherDoubleReportProperties);			    
 			if (structureEntity != null && structureEntity.ParentAssembly != null)
 			{
 			    object mark;
 			    if (structureEntity.ParentAssembly.GetAttribute(BIMReviewExport.MarkAttributeKey, out mark))
 			    {
-				entity2.SetAttribute(BIMReviewExport.AssemblyNumberAttributeKey, mark);
+				washer2Entity.SetAttribute(BIMReviewExport.AssemblyNumberAttributeKey, mark);
 			    }
-			    structureEntity.ParentAssembly.AddEntity(entity2);
+			    structureEntity.ParentAssembly.AddEntity(washer2Entity);
 			}
-			entity2.ParentEntity = entity;
-			struwalkerModel.AddEntity(entity2);
+			washer2Entity.ParentEntity = entity;
+			struwalkerModel.AddEntity(washer2Entity);
 		    }
-		    if(washerBrep3 != null)
+		    if(splitWasher3Solid != null)
 		    {
-			Body body3 = new Body(struwalkerModel, washerBrep3, false);
-			Entity entity3 = new Entity(struwalkerModel, body3, Matrix4.Identity, Color.Blue);
+			Body washer3Body = new Body(struwalkerModel, splitWasher3Solid, false);
+			Entity washer3Entity = new Entity(struwalkerModel, washer3Body, Matrix4.Identity, Color.Blue);
 			if (this.mUserAttributeLogic.UserAttributes.Count > 0)
 			{
-			    this.mUserAttributeLogic.ApplyUserAttributes(teklaBoltGroup, entity3, struwalkerModel);
+			    this.mUserAttributeLogic.ApplyUserAttributes(teklaBoltGroup, washer3Entity, struwalkerModel);
 			}
 			if (this.mUserAttributeLogic.ReportProperties.Count > 0)
 			{
-			    this.mUserAttributeLogic.ApplyReportProperties(teklaBoltGroup, entity3, struwalkerModel);
+			    this.mUserAttributeLogic.ApplyReportProperties(teklaBoltGroup, washer3Entity, struwalkerModel);
 			}
-			ApplyAttributes(teklaBoltGroup, entity3, structureEntity != null ? structureEntity.ParentAssembly : null, false, false);
-			ApplyWasherAttributes(teklaBoltGroup, entity3, TeklaAttributes.WasherThreeStringReportProperties, TeklaAttributes.WasherDoubleReportProperties);			    
+			ApplyAttributes(teklaBoltGroup, washer3Entity, structureEntity != null ? structureEntity.ParentAssembly : null, false, false);
+			ApplyWasherAttributes(teklaBoltGroup, washer3Entity, TeklaAttributes.WasherThreeStringReportProperties, TeklaAttributes.WasherDoubleReportProperties);			    
 			if (structureEntity != null && structureEntity.ParentAssembly != null)
 			{
 			    object mark;
 			    if (structureEntity.ParentAssembly.GetAttribute(BIMReviewExport.MarkAttributeKey, out mark))
 			    {
-				entity3.SetAttribute(BIMReviewExport.AssemblyNumberAttributeKey, mark);
+				washer3Entity.SetAttribute(BIMReviewExport.AssemblyNumberAttributeKey, mark);
 			    }
-			    structureEntity.ParentAssembly.AddEntity(entity3);
+			    structureEntity.ParentAssembly.AddEntity(washer3Entity);
 			}
-			entity3.ParentEntity = entity;
-			struwalkerModel.AddEntity(entity3);
+			washer3Entity.ParentEntity = entity;
+			struwalkerModel.AddEntity(washer3Entity);
 		    }
-		    if (nutBrep1 != null)
+		    if (splitNut1Solid != null)
 		    {
-			Body body4 = new Body(struwalkerModel, nutBrep1, false);
-			Entity entity4 = new Entity(struwalkerModel, body4, Matrix4.Identity, Color.Blue);
+			Body nut1Body = new Body(struwalkerModel, splitNut1Solid, false);
+			Entity nut1Entity = new Entity(struwalkerModel, nut1Body, Matrix4.Identity, Color.Blue);
 			if (this.mUserAttributeLogic.UserAttributes.Count > 0)
 			{
-			    this.mUserAttributeLogic.ApplyUserAttributes(teklaBoltGroup, entity4, struwalkerModel);
+			    this.mUserAttributeLogic.ApplyUserAttributes(teklaBoltGroup, nut1Entity, struwalkerModel);
 			}
 			if (this.mUserAttributeLogic.ReportProperties.Count > 0)
 			{
-			    this.mUserAttributeLogic.ApplyReportProperties(teklaBoltGroup, entity4, struwalkerModel);
+			    this.mUserAttributeLogic.ApplyReportProperties(teklaBoltGroup, nut1Entity, struwalkerModel);
 			}
-			ApplyAttributes(teklaBoltGroup, entity4, structureEntity != null ? structureEntity.ParentAssembly : null, false, false);
-			ApplyNutAttributes(teklaBoltGroup, entity4, TeklaAttributes.NutStringReportProperties, TeklaAttributes.NutDoubleReportProperties);					
+			ApplyAttributes(teklaBoltGroup, nut1Entity, structureEntity != null ? structureEntity.ParentAssembly : null, false, false);
+			ApplyNutAttributes(teklaBoltGroup, nut1Entity, TeklaAttributes.NutStringReportProperties, TeklaAttributes.NutDoubleReportProperties);					
 			if (structureEntity != null && structureEntity.ParentAssembly != null)
 			{
 			    object mark;
 			    if (structureEntity.ParentAssembly.GetAttribute(BIMReviewExport.MarkAttributeKey, out mark))
 			    {
-				entity4.SetAttribute(BIMReviewExport.AssemblyNumberAttributeKey, mark);
+				nut1Entity.SetAttribute(BIMReviewExport.AssemblyNumberAttributeKey, mark);
 			    }
-			    structureEntity.ParentAssembly.AddEntity(entity4);
+			    structureEntity.ParentAssembly.AddEntity(nut1Entity);
 			}
-			entity4.ParentEntity = entity;
-			struwalkerModel.AddEntity(entity4);
+			nut1Entity.ParentEntity = entity;
+			struwalkerModel.AddEntity(nut1Entity);
 		    }
-		    if (nutBrep2 != null)
+		    if (splitNut2Solid != null)
 		    {
-			Body body5 = new Body(struwalkerModel, nutBrep2, false);
-			Entity entity5 = new Entity(struwalkerModel, body5, Matrix4.Identity, Color.Blue);
+			Body nut2Body = new Body(struwalkerModel, splitNut2Solid, false);
+			Entity nut2Entity = new Entity(struwalkerModel, nut2Body, Matrix4.Identity, Color.Blue);
 			if (this.mUserAttributeLogic.UserAttributes.Count > 0)
 			{
-			    this.mUserAttributeLogic.ApplyUserAttributes(teklaBoltGroup, entity5, struwalkerModel);
+			    this.mUserAttributeLogic.ApplyUserAttributes(teklaBoltGroup, nut2Entity, struwalkerModel);
 			}
 			if (this.mUserAttributeLogic.ReportProperties.Count > 0)
 			{
-			    this.mUserAttributeLogic.ApplyReportProperties(teklaBoltGroup, entity5, struwalkerModel);
+			    this.mUserAttributeLogic.ApplyReportProperties(teklaBoltGroup, nut2Entity, struwalkerModel);
 			}
-			ApplyAttributes(teklaBoltGroup, entity5, structureEntity != null ? structureEntity.ParentAssembly : null, false, false);
-			ApplyNutAttributes(teklaBoltGroup, entity5, TeklaAttributes.NutTwoStringReportProperties, TeklaAttributes.NutDoubleReportProperties);					
+			ApplyAttributes(teklaBoltGroup, nut2Entity, structureEntity != null ? structureEntity.ParentAssembly : null, false, false);
+			ApplyNutAttributes(teklaBoltGroup, nut2Entity, TeklaAttributes.NutTwoStringReportProperties, TeklaAttributes.NutDoubleReportProperties);					
 			if (structureEntity != null && structureEntity.ParentAssembly != null)
 			{
 			    object mark;
 			    if (structureEntity.ParentAssembly.GetAttribute(BIMReviewExport.MarkAttributeKey, out mark))
 			    {
-				entity5.SetAttribute(BIMReviewExport.AssemblyNumberAttributeKey, mark);
+				nut2Entity.SetAttribute(BIMReviewExport.AssemblyNumberAttributeKey, mark);
 			    }
-			    structureEntity.ParentAssembly.AddEntity(entity5);
+			    structureEntity.ParentAssembly.AddEntity(nut2Entity);
 			}
-			entity5.ParentEntity = entity;
-			struwalkerModel.AddEntity(entity5);
+			nut2Entity.ParentEntity = entity;
+			struwalkerModel.AddEntity(nut2Entity);
 		    }
 		}
 		// The group is recorded once it has been handled, so a later call for the same ID does
