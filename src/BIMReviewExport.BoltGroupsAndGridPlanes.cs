@@ -635,8 +635,8 @@ namespace BIMReview
 		    // The line runs from the origin backward by ExtensionLeft, to origin plus AxisX
 		    // forward by ExtensionRight. This assumes AxisX's length spans the grid extent.
 		    Vector3 maxPoint = ConvertPosition(teklaGridPlane.Plane.Origin + teklaGridPlane.Plane.AxisX) + teklaGridPlane.ExtensionRight * AxisX;
-		    GridLine teklaGridLine = new GridLine(teklaGridPlane.Label, minPoint, maxPoint);
-		    struwalkerModel.Grid.Lines.Add(teklaGridLine);
+		    GridLine struwalkerGridLine = new GridLine(teklaGridPlane.Label, minPoint, maxPoint);
+		    struwalkerModel.Grid.Lines.Add(struwalkerGridLine);
 		    this.mGridLineLabels.Add(teklaGridPlane.Label);
 		}
 	    }
