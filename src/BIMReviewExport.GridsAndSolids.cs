@@ -55,8 +55,8 @@ namespace BIMReview
             // each side.
             double yGridMin = yCoordinates.First() - teklaModelGrid.ExtensionLeftY;
             double yGridMax = yCoordinates.Last() + teklaModelGrid.ExtensionRightY;
-            double gridMinCoord = xCoordinates.First() - teklaModelGrid.ExtensionLeftX;
-            double gridMaxCoord = xCoordinates.Last() + teklaModelGrid.ExtensionRightX;
+            double xGridMin = xCoordinates.First() - teklaModelGrid.ExtensionLeftX;
+            double xGridMax = xCoordinates.Last() + teklaModelGrid.ExtensionRightX;
 
             // Coordinates without a matching label are dropped, so the shorter of the two lists
             // sets the number of lines.
@@ -79,8 +79,8 @@ namespace BIMReview
                     // Lines at each Y position run parallel to X across the extended X range, at Z
                     // = 0.
                     struwalkerGrid.AddGridLine(yLabels[yCoordIndex], new AC.Shared.Geometry.Vector3(
-                        gridMinCoord, yCoordinates[yCoordIndex], 0), new AC.Shared.Geometry.Vector3(
-                        gridMaxCoord, yCoordinates[yCoordIndex], 0));
+                        xGridMin, yCoordinates[yCoordIndex], 0), new AC.Shared.Geometry.Vector3(
+                        xGridMax, yCoordinates[yCoordIndex], 0));
                 }
             }
 
@@ -103,7 +103,7 @@ namespace BIMReview
 		/// </summary>
 		private List<double> ProcessGridCoordinates(string[] coordinates)
 		{
-			List<double> xCoordinateList = new List<double>();
+			List<double> coordinateList = new List<double>();
 
 			foreach (var coordinate in coordinates)
 			{
@@ -119,16 +119,16 @@ namespace BIMReview
 			        {
 			            // LastOrDefault returns 0 while the list is empty, so the first entry is
 			            // measured from zero.
-			            xCoordinateList.Add(xCoordinateList.LastOrDefault() + spacing);
+			            coordinateList.Add(coordinateList.LastOrDefault() + spacing);
 			        }
 				}
 				else
 				{	
-					xCoordinateList.Add(xCoordinateList.LastOrDefault() + double.Parse(coordinate, CultureInfo.InvariantCulture));
+					coordinateList.Add(coordinateList.LastOrDefault() + double.Parse(coordinate, CultureInfo.InvariantCulture));
 				}
 			}
 
-			return xCoordinateList;
+			return coordinateList;
 		}
 
         private Vector3 ConvertDirection(Tekla.Structures.Geometry3d.Vector vector)
@@ -224,12 +224,12 @@ namespace BIMReview
                     while (loopEnumerator.MoveNext())
                     {
                         AC.Shared.Geometry.SolidModel.Loop loop = face.AddLoop();
-                        Tekla.Structures.Solid.Loop innerTeklaLoop = loopEnumerator.Current as Tekla.Structures.Solid.Loop;
+                        Tekla.Structures.Solid.Loop teklaLoop = loopEnumerator.Current as Tekla.Structures.Solid.Loop;
 
-                        if (innerTeklaLoop != null)
+                        if (teklaLoop != null)
                         {
                             List<AC.Shared.Geometry.Vector3> pointCoordinateList = new List<AC.Shared.Geometry.Vector3>();
-                            VertexEnumerator vertexEnumerator = innerTeklaLoop.GetVertexEnumerator();
+                            VertexEnumerator vertexEnumerator = teklaLoop.GetVertexEnumerator();
                             
                             while (vertexEnumerator.MoveNext())
                             {
@@ -402,42 +402,42 @@ namespace BIMReview
         private void CreateRebarSolid(ref AC.Shared.Geometry.SolidModel.BrepSolid rebarSolid,
             System.Collections.ArrayList rebarPoints, string rebarSize)
         {
-            for (int iii = 1; iii < rebarPoints.Count; iii++)
+            for (int pointIndex = 1; pointIndex < rebarPoints.Count; pointIndex++)
             {
-                Tekla.Structures.Geometry3d.Point rebarPoint = (Tekla.Structures.Geometry3d.Point)rebarPoints[iii - 1];
+                Tekla.Structures.Geometry3d.Point rebarPoint = (Tekla.Structures.Geometry3d.Point)rebarPoints[pointIndex - 1];
                 Vector3 startPoint = new Vector3(rebarPoint.X, rebarPoint.Y, rebarPoint.Z);
 
-                Tekla.Structures.Geometry3d.Point rebarNextPoint = (Tekla.Structures.Geometry3d.Point)rebarPoints[iii];
+                Tekla.Structures.Geometry3d.Point rebarNextPoint = (Tekla.Structures.Geometry3d.Point)rebarPoints[pointIndex];
                 Vector3 endPoint = new Vector3(rebarNextPoint.X, rebarNextPoint.Y, rebarNextPoint.Z);
                 Vector3 rebarVector = endPoint - startPoint;
                 AC.Shared.Geometry.SolidModel.BrepSolid rebarSegSolid = new BrepSolid();
-                Vector3 temp = rebarVector.GetNormalizedCopy();
+                Vector3 segmentDirection = rebarVector.GetNormalizedCopy();
 
                 AC.Shared.Geometry.SolidModel.Face rebarFace = new AC.Shared.Geometry.SolidModel.Face(
-                    new AC.Shared.Geometry.SolidModel.Plane(temp, temp % startPoint));
+                    new AC.Shared.Geometry.SolidModel.Plane(segmentDirection, segmentDirection % startPoint));
 
                 AC.Shared.Geometry.SolidModel.Loop loop = rebarFace.AddLoop();
                 // A direction perpendicular to the segment places the seam vertex on the circle.
                 // If the segment is nearly parallel to X, the product with X is too short, so the
                 // product with Y is used instead.
-                Vector3 temp2 = Vector3.XAxis * temp;
+                Vector3 seamDirection = Vector3.XAxis * segmentDirection;
 
-                if (temp2.LengthSquared() < 0.2)
+                if (seamDirection.LengthSquared() < 0.2)
                 {
-                    temp2 = Vector3.YAxis * temp;
+                    seamDirection = Vector3.YAxis * segmentDirection;
                 }
 
-                temp2 = temp2.GetNormalizedCopy();
+                seamDirection = seamDirection.GetNormalizedCopy();
                 // The circle radius is half of the parsed numeric string, and the seam vertex sits
                 // that far from the start point.
                 double circleRadius = Convert.ToDouble(rebarSize) / 2;
                 AC.Shared.Geometry.SolidModel.Vertex rebarCircleVertex = new AC.Shared.Geometry.SolidModel.Vertex(
-                    startPoint + circleRadius * temp2, 1);
+                    startPoint + circleRadius * seamDirection, 1);
 
                 // A single closed arc edge from the seam vertex back to itself forms the whole
                 // profile loop.
                 AC.Shared.Geometry.SolidModel.Edge rebarCircleEdge = new AC.Shared.Geometry.SolidModel.Edge(rebarCircleVertex,
-                    rebarCircleVertex, new AC.Shared.Geometry.SolidModel.Arc(startPoint, -temp, circleRadius));
+                    rebarCircleVertex, new AC.Shared.Geometry.SolidModel.Arc(startPoint, -segmentDirection, circleRadius));
                 
                 loop.AddCoedge(new AC.Shared.Geometry.SolidModel.Coedge(loop, rebarCircleEdge, Coedge.Direction.Reverse));
 
