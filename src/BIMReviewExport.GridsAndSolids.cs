@@ -133,8 +133,7 @@ namespace BIMReview
 
         private Vector3 ConvertDirection(Tekla.Structures.Geometry3d.Vector vector)
         {
-            Vector3 result = new Vector3(vector.X, vector.Y, vector.Z);
-            return result.GetNormalizedCopy();
+            return new Vector3(vector.X, vector.Y, vector.Z).GetNormalizedCopy();
         }
 
         private Vector3 ConvertPosition(Tekla.Structures.Geometry3d.Point point)
@@ -157,10 +156,7 @@ namespace BIMReview
 
             Vector3 origin = ConvertPosition(teklaCoords.Origin);
 
-            AC.Shared.Geometry.CoordinateSystem result =
-                new AC.Shared.Geometry.CoordinateSystem(xDirection, yDirection, zDirection, origin);
-
-            return result;
+            return new AC.Shared.Geometry.CoordinateSystem(xDirection, yDirection, zDirection, origin);
         }
 
         private void ProcessReinforcement(Reinforcement reinforcement, AC.Applications.StruWalker.Controls.Assembly struwalkerAssembly,
@@ -387,8 +383,7 @@ namespace BIMReview
             {
                 AC.Shared.Geometry.SolidModel.Shell shell = new AC.Shared.Geometry.SolidModel.Shell(swModelFaceList.ToArray());
                 AC.Shared.Geometry.SolidModel.Lump lump = new AC.Shared.Geometry.SolidModel.Lump(shell);
-                AC.Shared.Geometry.SolidModel.BrepSolid result = new AC.Shared.Geometry.SolidModel.BrepSolid(lump);
-                return result;
+                return new AC.Shared.Geometry.SolidModel.BrepSolid(lump);
             }
             return null;
         }
