@@ -80,12 +80,12 @@ namespace BIMReview
             // it throws.
             struwalkerAssembly.SetAttribute(AssemblyTypeAttributeKey, AssemblyTypeStrings[teklaAssembly.GetAssemblyType()]);
 
-            string temp = null;
+            string mainPartPosition = null;
             // The "as" cast gives null when the main object is not a Part. In that case the main
             // part number is skipped.
             Tekla.Structures.Model.Part mainPart = teklaAssembly.GetMainPart() as Tekla.Structures.Model.Part;
-            if (mainPart != null && mainPart.GetReportProperty(TeklaAttributes.PartPositionReportKey, ref temp))
-                struwalkerAssembly.SetAttribute(MainPartNumberAttributeKey, RemoveOutOfDateMarkSuffix(temp));
+            if (mainPart != null && mainPart.GetReportProperty(TeklaAttributes.PartPositionReportKey, ref mainPartPosition))
+                struwalkerAssembly.SetAttribute(MainPartNumberAttributeKey, RemoveOutOfDateMarkSuffix(mainPartPosition));
 
             struwalkerAssembly.SetAttribute(NameAttributeKey, teklaAssembly.Name);
 
@@ -120,14 +120,14 @@ namespace BIMReview
             }
             #region Pick Panel
             // The out argument replaces this instance, so the new Phase is never read.
-            Tekla.Structures.Model.Phase p = new Tekla.Structures.Model.Phase();
-            if (teklaAssembly.GetPhase(out p))
+            Tekla.Structures.Model.Phase phase = new Tekla.Structures.Model.Phase();
+            if (teklaAssembly.GetPhase(out phase))
             {
-                struwalkerAssembly.Attributes[struwalkerAssembly.ParentModel.GetAttributeDefinitionByName(PhaseNumberAttributeKey)] = p.PhaseNumber;
+                struwalkerAssembly.Attributes[struwalkerAssembly.ParentModel.GetAttributeDefinitionByName(PhaseNumberAttributeKey)] = phase.PhaseNumber;
                 // This overwrites the phase name taken from USER_PHASE further up. When GetPhase
                 // succeeds, the model phase name wins, so this block must stay after the
                 // user-property block.
-                struwalkerAssembly.Attributes[struwalkerAssembly.ParentModel.GetAttributeDefinitionByName(PhaseNameAttributeKey)] = p.PhaseName;
+                struwalkerAssembly.Attributes[struwalkerAssembly.ParentModel.GetAttributeDefinitionByName(PhaseNameAttributeKey)] = phase.PhaseName;
             }
             // Lot values go through the attribute definition indexer rather than SetAttribute, the
             // same route as the phase values.
