@@ -212,16 +212,16 @@ namespace BIMReview
                         string newPrefix = string.Empty;
 						// Shortest prefixes are tried first, so with overlapping prefixes the
 						// shortest one that the profile starts with wins.
-						foreach (string result in mPlateProfilePrefixes.OrderBy(prefix => prefix.Length))
+						foreach (string platePrefix in mPlateProfilePrefixes.OrderBy(prefix => prefix.Length))
 						{
-							if (profileString.StartsWith(result))
+							if (profileString.StartsWith(platePrefix))
 							{
-								foundPrefix = result;
+								foundPrefix = platePrefix;
 								// With no replacement prefix configured, the matched prefix itself
 								// is kept, so US style names keep their own prefix.
 								if (string.IsNullOrWhiteSpace(mNewPlatePrefix))
 								{
-                                    newPrefix = result;
+                                    newPrefix = platePrefix;
                                     break;
 								}
                                 else
@@ -253,12 +253,12 @@ namespace BIMReview
                                     int feet = 0;
                                     int inches = 0;
                                     int numerator = 0;
-                                    int deminator = 16;
+                                    int denominator = 16;
 
 								    string imperialProfileSize = string.Empty;
                                     // The width is split into feet, inches and a fraction in
                                     // sixteenths.
-                                    plateWidth.GetFeetAndInches(out negative, out feet, out inches, out numerator, deminator);
+                                    plateWidth.GetFeetAndInches(out negative, out feet, out inches, out numerator, denominator);
                                     if (feet > 0)
 								    {
                                         // Feet are folded into inches so the size is written in
@@ -279,14 +279,14 @@ namespace BIMReview
                                         imperialProfileSize += (feet != 0 && inches == 0) ? "0 " : string.Empty;
                                         // The fraction is reduced by its greatest common divisor,
                                         // e.g. 8/16 gives 1/2, so 14 8/16" is written 14 1/2".
-                                        int gcd = GetGCD(numerator, deminator);
+                                        int gcd = GetGCD(numerator, denominator);
                                         if (gcd > 1)
                                         {
                                             numerator = (int)(numerator / gcd);
-                                            deminator = (int)(deminator / gcd);
+                                            denominator = (int)(denominator / gcd);
                                         }
 
-									    imperialProfileSize += numerator.ToString() + "/" + deminator.ToString() + "\"";
+									    imperialProfileSize += numerator.ToString() + "/" + denominator.ToString() + "\"";
                                     }
 
                                     plateProfileName += imperialProfileSize;
@@ -358,10 +358,10 @@ namespace BIMReview
 			// plate name was set above or the conversion threw.
 			partProfile.Select(strProfileConvert ?? teklaPart.Profile.ProfileString);
 
-			string profileTypePrefix = partProfile.ProfileItemType.ToString();
+			string profileItemTypeName = partProfile.ProfileItemType.ToString();
 			// The profile type is exported without the text up to the first underscore; with no
 			// underscore IndexOf gives -1 and the whole name is kept.
-			struwalkerEntity.SetAttribute<string>(ProfileTypeAttributeKey, profileTypePrefix.Substring(profileTypePrefix.IndexOf('_') + 1));
+			struwalkerEntity.SetAttribute<string>(ProfileTypeAttributeKey, profileItemTypeName.Substring(profileItemTypeName.IndexOf('_') + 1));
 
 			//Poly beam
 			if (hasIntReportProperties && intReportProperties.ContainsKey(TeklaAttributes.IsPolyBeamPropertyKey))
