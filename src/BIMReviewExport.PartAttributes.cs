@@ -282,8 +282,8 @@ namespace BIMReview
                                         int gcd = GetGCD(numerator, denominator);
                                         if (gcd > 1)
                                         {
-                                            numerator = (int)(numerator / gcd);
-                                            denominator = (int)(denominator / gcd);
+                                            numerator = numerator / gcd;
+                                            denominator = denominator / gcd;
                                         }
 
 									    imperialProfileSize += numerator.ToString() + "/" + denominator.ToString() + "\"";
@@ -372,13 +372,13 @@ namespace BIMReview
 			//Gross length
 			if (hasDoubleReportProperties && doubleReportProperties.ContainsKey(TeklaAttributes.GrossLengthReportKey))
 			{
-				struwalkerEntity.SetAttribute(GrossLengthAttributeKey, (Length)(double)(double)doubleReportProperties[TeklaAttributes.GrossLengthReportKey]);
+				struwalkerEntity.SetAttribute(GrossLengthAttributeKey, (Length)(double)doubleReportProperties[TeklaAttributes.GrossLengthReportKey]);
 			}
 
 			//Radius			
 			if (hasDoubleReportProperties && doubleReportProperties.ContainsKey(TeklaAttributes.RadiusReportKey))
 			{
-				struwalkerEntity.SetAttribute(RadiusAttributeKey, (Length)(double)(double)doubleReportProperties[TeklaAttributes.RadiusReportKey]);
+				struwalkerEntity.SetAttribute(RadiusAttributeKey, (Length)(double)doubleReportProperties[TeklaAttributes.RadiusReportKey]);
 			}
 
 			double holeArea = 0.0;
@@ -391,14 +391,14 @@ namespace BIMReview
 			if (hasDoubleReportProperties && doubleReportProperties.ContainsKey(TeklaAttributes.AreaReportKey))
 			{
 				double area = (double)doubleReportProperties[TeklaAttributes.AreaReportKey];
-				struwalkerEntity.SetAttribute(AreaAttributeKey, (Area)(double)(area - holeArea));
+				struwalkerEntity.SetAttribute(AreaAttributeKey, (Area)(area - holeArea));
 			}
 
 			//Holes volume
 			if (hasDoubleReportProperties && doubleReportProperties.ContainsKey(TeklaAttributes.VolumeReportKey))
 			{
                 double volume = (double)doubleReportProperties[TeklaAttributes.VolumeReportKey];
-                struwalkerEntity.SetAttribute(VolumeAttributeKey, (Volume)(double)(volume - holeVolume));
+                struwalkerEntity.SetAttribute(VolumeAttributeKey, (Volume)(volume - holeVolume));
 			}
 
 			//Density
@@ -436,12 +436,12 @@ namespace BIMReview
 						weight = weight - (density * holeCubedMeters);
 					}
 					struwalkerEntity.SetAttribute(WeightAttributeKey,
-						(Mass)(double)weight);
+						(Mass)weight);
 				}
 				else
 				{
 					struwalkerEntity.SetAttribute(WeightAttributeKey,
-						(Mass)(double)(double)doubleReportProperties[TeklaAttributes.WeightReportKey]);
+						(Mass)(double)doubleReportProperties[TeklaAttributes.WeightReportKey]);
 				}
 			}
 
@@ -454,13 +454,13 @@ namespace BIMReview
                 {
                     netWeight = netWeight - (density * holeCubedMeters);
                 }
-				struwalkerEntity.SetAttribute(NetWeightAttributeKey, (Mass)(double)netWeight);
+				struwalkerEntity.SetAttribute(NetWeightAttributeKey, (Mass)netWeight);
 			}
 
 			//Gross weight
 			if (hasDoubleReportProperties && doubleReportProperties.ContainsKey(TeklaAttributes.GrossWeightReportKey))
 			{
-				struwalkerEntity.SetAttribute(GrossWeightAttributeKey, (Mass)(double)(double)doubleReportProperties[TeklaAttributes.GrossWeightReportKey]);
+				struwalkerEntity.SetAttribute(GrossWeightAttributeKey, (Mass)(double)doubleReportProperties[TeklaAttributes.GrossWeightReportKey]);
 			}
 
 			//Center of gravity
@@ -596,11 +596,11 @@ namespace BIMReview
 					IProfile iProfileEndOne = partProfile as IProfile;
 					struwalkerEntity.SetAttribute(ProfileFlageSlopeAttributeKey, iProfileEndOne.FlangeSlope);
 					struwalkerEntity.SetAttribute(ProfileFlageThicknessOneAttributeKey,
-						(Length)(double)iProfileEndOne.FlangeThickness);
+						(Length)iProfileEndOne.FlangeThickness);
 					struwalkerEntity.SetAttribute(ProfileRoundingRadiusOneAttributeKey, iProfileEndOne.FilletRadius);
 					struwalkerEntity.SetAttribute(ProfileRoundingRadiusTwoAttributeKey, iProfileEndOne.FlangeEdgeRadius);
 					struwalkerEntity.SetAttribute(ProfileWebThicknessAttributeKey,
-						(Length)(double)iProfileEndOne.WebThickness);
+						(Length)iProfileEndOne.WebThickness);
 
 					break;
 
@@ -608,9 +608,9 @@ namespace BIMReview
 					CHSProfile chsProfileEndOne = partProfile as CHSProfile;
 					// The diameter is stored from twice the outer radius, e.g. radius 50 gives
 					// 100.
-					struwalkerEntity.SetAttribute(ProfileDiameterAttributeKey, (Length)(double)(chsProfileEndOne.OuterRadius * 2));
+					struwalkerEntity.SetAttribute(ProfileDiameterAttributeKey, (Length)(chsProfileEndOne.OuterRadius * 2));
 					struwalkerEntity.SetAttribute(ProfileThicknessAttributeKey,
-						(Length)(double)chsProfileEndOne.Thickness);
+						(Length)chsProfileEndOne.Thickness);
 					break;
 
 				case Profile.ShapeEnum.RHSShape:
@@ -618,7 +618,7 @@ namespace BIMReview
 					struwalkerEntity.SetAttribute(ProfileRoundingRadiusOneAttributeKey, rhsProfileEndOne.InnerFilletRadius);
 					struwalkerEntity.SetAttribute(ProfileRoundingRadiusTwoAttributeKey, rhsProfileEndOne.OuterFilletRadius);
 					struwalkerEntity.SetAttribute(ProfileThicknessAttributeKey,
-						(Length)(double)rhsProfileEndOne.Thickness);
+						(Length)rhsProfileEndOne.Thickness);
 					break;
 
 				case Profile.ShapeEnum.LShape:
@@ -626,29 +626,29 @@ namespace BIMReview
 					struwalkerEntity.SetAttribute(ProfileRoundingRadiusOneAttributeKey, lProfileEndOne.FilletRadius);
 					struwalkerEntity.SetAttribute(ProfileRoundingRadiusTwoAttributeKey, lProfileEndOne.EdgeRadius);
 					struwalkerEntity.SetAttribute(ProfileWebThicknessAttributeKey,
-						(Length)(double)lProfileEndOne.Thickness);
+						(Length)lProfileEndOne.Thickness);
 					break;
 
 				case Profile.ShapeEnum.TShape:
 					TProfile tProfileEndOne = partProfile as TProfile;
 					struwalkerEntity.SetAttribute(ProfileFlageSlopeAttributeKey, tProfileEndOne.FlangeSlope);
 					struwalkerEntity.SetAttribute(ProfileFlageThicknessOneAttributeKey,
-						(Length)(double)tProfileEndOne.FlangeThickness);
+						(Length)tProfileEndOne.FlangeThickness);
 					struwalkerEntity.SetAttribute(ProfileRoundingRadiusOneAttributeKey, tProfileEndOne.FilletRadius);
 					struwalkerEntity.SetAttribute(ProfileRoundingRadiusTwoAttributeKey, tProfileEndOne.FlangeEdgeRadius);
 					struwalkerEntity.SetAttribute(ProfileWebThicknessAttributeKey,
-						(Length)(double)tProfileEndOne.WebThickness);
+						(Length)tProfileEndOne.WebThickness);
 					break;
 
 				case Profile.ShapeEnum.UShape:
 					UProfile uProfileEndOne = partProfile as UProfile;
 					struwalkerEntity.SetAttribute(ProfileFlageSlopeAttributeKey, uProfileEndOne.FlangeSlope);
 					struwalkerEntity.SetAttribute(ProfileFlageThicknessOneAttributeKey,
-						(Length)(double)uProfileEndOne.FlangeThickness);
+						(Length)uProfileEndOne.FlangeThickness);
 					struwalkerEntity.SetAttribute(ProfileRoundingRadiusOneAttributeKey, uProfileEndOne.FilletRadius);
 					struwalkerEntity.SetAttribute(ProfileRoundingRadiusTwoAttributeKey, uProfileEndOne.EdgeRadius);
 					struwalkerEntity.SetAttribute(ProfileWebThicknessAttributeKey,
-						(Length)(double)uProfileEndOne.WebThickness);
+						(Length)uProfileEndOne.WebThickness);
 					break;
 			}
 		}
