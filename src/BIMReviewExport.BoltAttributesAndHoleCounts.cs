@@ -899,27 +899,27 @@ namespace BIMReview
 
             profileDirection.Normalize();
 
-            Point tempPoint1 = new Point(boltGroupCoOrd.Origin) + (boltCutLength * profileDirection);
-            Point tempPoint2 = new Point(boltGroupCoOrd.Origin) - (boltCutLength * profileDirection);
+            Point cutSegmentStart = new Point(boltGroupCoOrd.Origin) + (boltCutLength * profileDirection);
+            Point cutSegmentEnd = new Point(boltGroupCoOrd.Origin) - (boltCutLength * profileDirection);
 
-            LineSegment lineSegment = new LineSegment(tempPoint1, tempPoint2);
+            LineSegment lineSegment = new LineSegment(cutSegmentStart, cutSegmentEnd);
 
             // This is the distance from the centre to the inner face of each flange. For a height
             // of 300 and a flange of 10.7, it is 150 − 10.7 = 139.3.
             double differenceLength = profileHeight - flangeThickness;
 
-            Point testTempPoint1 = new Point(pointOnBoltLine) + (differenceLength * profileDirection);
-            Point testTempPoint2 = new Point(pointOnBoltLine) - (differenceLength * profileDirection);
+            Point innerFlangeFacePoint1 = new Point(pointOnBoltLine) + (differenceLength * profileDirection);
+            Point innerFlangeFacePoint2 = new Point(pointOnBoltLine) - (differenceLength * profileDirection);
 
             // A distance of zero means the test point lies on the bolt's cut segment.
-            double distance1 = Distance.PointToLineSegment(testTempPoint1, lineSegment);
-            double distance2 = Distance.PointToLineSegment(testTempPoint2, lineSegment);
+            double distance1 = Distance.PointToLineSegment(innerFlangeFacePoint1, lineSegment);
+            double distance2 = Distance.PointToLineSegment(innerFlangeFacePoint2, lineSegment);
 
             // Both inner flange faces must lie within the cut length, which means the bolt passes
             // through both flanges and the web is not counted.
-            bool areBoltsWithinWeb = (distance1 == 0) && (distance2 == 0);
+            bool passesThroughBothFlanges = (distance1 == 0) && (distance2 == 0);
 
-            if (!areBoltsWithinWeb) 
+            if (!passesThroughBothFlanges) 
             {
                 // Otherwise each position is counted once.
                 return bolt.BoltPositions.Count;
@@ -962,12 +962,12 @@ namespace BIMReview
             foreach (Point boltPoint in bolt.BoltPositions)
             {
                 // The segment is centred on each bolt position and is as long as the cut length.
-                Point pMi = boltPoint - 0.5 * insertLine;
-                Point pPlus = boltPoint + 0.5 * insertLine;
+                Point segmentStart = boltPoint - 0.5 * insertLine;
+                Point segmentEnd = boltPoint + 0.5 * insertLine;
 
                 // The intersections come back as entry and exit points of the solid along the bolt
                 // line.
-                ArrayList points = solid.Intersect(pMi, pPlus);
+                ArrayList points = solid.Intersect(segmentStart, segmentEnd);
 
                 // An odd count skips this position; the positions after it are still counted.
                 if (points.Count % 2 != 0)// point count should always be even
@@ -1014,8 +1014,8 @@ namespace BIMReview
 
             // The squared radius: a 22 mm hole gives 121 and an area of about 380.13, a 21 mm
             // hole 110.25.
-            double squareOFCenterToEdge = Math.Pow(holeDiameter / 2, 2);
-            area = Math.PI * squareOFCenterToEdge;
+            double squaredRadius = Math.Pow(holeDiameter / 2, 2);
+            area = Math.PI * squaredRadius;
             // The volume uses the cross-section before line 914 changes it, so this line must stay
             // ahead of it.
             volume = area * holeHeight;
