@@ -782,7 +782,7 @@ namespace BIMReview
             }
 
             // The special-profile hole count moves the work plane onto each bolt group, so the
-            // plane saved at line 701 must be restored here, after the loop, or later coordinates
+            // plane saved at the start must be restored here, after the loop, or later coordinates
             // are read in the bolt's system.
             teklaModel.GetWorkPlaneHandler().SetCurrentTransformationPlane(currentTransformationPlane);
         }
@@ -1016,7 +1016,7 @@ namespace BIMReview
             // hole 110.25.
             double squaredRadius = Math.Pow(holeDiameter / 2, 2);
             area = Math.PI * squaredRadius;
-            // The volume uses the cross-section before line 914 changes it, so this line must stay
+            // The volume uses the cross-section before the area is reset below, so this line must stay
             // ahead of it.
             volume = area * holeHeight;
 
