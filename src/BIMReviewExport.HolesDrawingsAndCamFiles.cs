@@ -562,7 +562,7 @@ namespace BIMReview
                 }
             }
         }
-        private void CreateandAttachCamFiles(Model teklaModel, StruWalkerModel struwalkerModel, bool selectedObjectsOnly, string camfolderPath)
+        private void CreateAndAttachCamFiles(Model teklaModel, StruWalkerModel struwalkerModel, bool selectedObjectsOnly, string camfolderPath)
         {
             var camfolder = string.Empty;
             DirectoryInfo dir = null;

@@ -255,7 +255,7 @@ namespace BIMReview
 
                 if ((int)options["export_cam_files"] > 0)
                 {
-                    CreateandAttachCamFiles(teklaModel, struwalkerDocument.Models.First(), (int)options["selected_parts_only"] > 0, options["cam_file_folder"].ToString());
+                    CreateAndAttachCamFiles(teklaModel, struwalkerDocument.Models.First(), (int)options["selected_parts_only"] > 0, options["cam_file_folder"].ToString());
                 }
                 // UpdateProgress takes an increment, not a position, judging by the steps of 1, 2,
                 // 5 and 10 above.
