@@ -408,24 +408,24 @@ namespace BIMReview
                 {
                     word = word.Substring(0, word.IndexOf('?'));
                 }
-                var isTitle2Title3 = false;
-                var title2Title3 = string.Empty;
+                var hasAlternateKey = false;
+                var alternateKey = string.Empty;
                 // Text after ':' is an alternate part-value key used when the full token has no
                 // value.
                 if (word.Contains(':'))
                 {
-                   isTitle2Title3 = true;
+                   hasAlternateKey = true;
                     var index = word.IndexOf(':');
-                    title2Title3 = word.Substring(index + 1);
+                    alternateKey = word.Substring(index + 1);
                 }
-                var tmp = TemplateNameReportKeyMap[word];
-                if (string.IsNullOrWhiteSpace(tmp) == false && templatePartValues.ContainsKey(tmp))
+                var reportKey = TemplateNameReportKeyMap[word];
+                if (string.IsNullOrWhiteSpace(reportKey) == false && templatePartValues.ContainsKey(reportKey))
                 {
-                    switch (tmp)
+                    switch (reportKey)
                     {
                         case "DRAWING.NAME_BASE":
                             var value = string.Empty;
-                            var drawingNameBase = templatePartValues[tmp].ToString();
+                            var drawingNameBase = templatePartValues[reportKey].ToString();
                             var drawingNameTrim = name.Replace("DRAWING_NAME", string.Empty).Replace("NAME",string.Empty);
                             if (string.IsNullOrWhiteSpace(drawingNameBase) == false)
                             {
@@ -452,25 +452,25 @@ namespace BIMReview
                             if (name.Contains('?'))
                             {
                                 var index = name.IndexOf('?');
-                                var revisionNumber = name.Substring(index + 1);
+                                var nonZeroRevisionText = name.Substring(index + 1);
                                 // The value must be a boxed int. With "?", the text after it is
                                 // written only when the revision is non-zero.
-                                switch ((int)templatePartValues[tmp])
+                                switch ((int)templatePartValues[reportKey])
                                 {
                                     case 0:
                                         plotFileNameTemplate = plotFileNameTemplate.Replace("%" + name + "%", string.Empty);
                                         break;
                                     default:
-                                        plotFileNameTemplate = plotFileNameTemplate.Replace("%" + name + "%", revisionNumber);
+                                        plotFileNameTemplate = plotFileNameTemplate.Replace("%" + name + "%", nonZeroRevisionText);
                                         break;
                                 }
                             }
                             else
                             {
-                                var actualValue = (int) templatePartValues[tmp];
+                                var actualValue = (int) templatePartValues[reportKey];
                                 if (actualValue > 0)
                                 {
-                                    var revisionNumber = templatePartValues[tmp].ToString();
+                                    var revisionNumber = templatePartValues[reportKey].ToString();
                                     plotFileNameTemplate = plotFileNameTemplate.Replace("%" + name + "%", revisionNumber);
                                 }
                                 else
@@ -490,8 +490,7 @@ namespace BIMReview
                         case "DRAWING.USERDEFINED.DRAWING_USERFIELD_7":
                         case "DRAWING.USERDEFINED.DRAWING_USERFIELD_8":
                         case "DRAWING.USERDEFINED.DRAWING_USERFIELD_9":
-                            var title3 = templatePartValues[tmp].ToString();
-                            plotFileNameTemplate = plotFileNameTemplate.Replace("%" + name + "%", title3);
+                            plotFileNameTemplate = plotFileNameTemplate.Replace("%" + name + "%", templatePartValues[reportKey].ToString());
                             break;
                     }
                 }
@@ -499,10 +498,10 @@ namespace BIMReview
                 {
                     if (string.IsNullOrWhiteSpace(name) == false)
                     {
-                        if (templatePartValues.ContainsKey(name) || templatePartValues.ContainsKey(title2Title3))
+                        if (templatePartValues.ContainsKey(name) || templatePartValues.ContainsKey(alternateKey))
                         {
                             plotFileNameTemplate = plotFileNameTemplate.Replace("%" + name + "%",
-                                isTitle2Title3 && templatePartValues.ContainsKey(title2Title3) ? templatePartValues[title2Title3].ToString() : templatePartValues[name].ToString());
+                                hasAlternateKey && templatePartValues.ContainsKey(alternateKey) ? templatePartValues[alternateKey].ToString() : templatePartValues[name].ToString());
                             // Skips the clearing branches below once the token has a part value.
                             continue;
                         }
@@ -513,7 +512,7 @@ namespace BIMReview
                             string.Empty);
                     }
                     else if (templateInputValues.Contains(name) && !templatePartValues.ContainsKey(name) ||
-                             templateInputValues.Contains(title2Title3) && !templatePartValues.ContainsKey(title2Title3))
+                             templateInputValues.Contains(alternateKey) && !templatePartValues.ContainsKey(alternateKey))
                     {
                         plotFileNameTemplate = plotFileNameTemplate.Replace("%" + name + "%",
                             string.Empty);
