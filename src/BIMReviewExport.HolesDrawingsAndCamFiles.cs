@@ -55,7 +55,7 @@ namespace BIMReview
             double result = 0;
             // GetBoltGroupLocation changes the work plane to the part's system, so it is saved
             // first and restored before the report properties are read.
-            var initialPlane = (TransformationPlane) teklaModel.GetWorkPlaneHandler().GetCurrentTransformationPlane();
+            var initialPlane = teklaModel.GetWorkPlaneHandler().GetCurrentTransformationPlane();
             BoltGroupLocation boltGroupLocation = GetBoltGroupLocation(teklaModel, teklaPart, bolt);
             teklaModel.GetWorkPlaneHandler().SetCurrentTransformationPlane(initialPlane);
             switch (boltGroupLocation)
@@ -149,13 +149,11 @@ namespace BIMReview
                 var bp = bolts.BoltPositions[0] as Point;
                 if (bp != null)
                 {
-                    var modelObject = (ModelObject)bolts;
-                    var cs = modelObject.GetCoordinateSystem();
+                    var cs = bolts.GetCoordinateSystem();
                     // Half the cut length along the bolt normal, so the axis segment runs
                     // CutLength long and is centred on the first bolt position only.
                     var normal = 0.5 * bolts.CutLength * Vector.Cross(cs.AxisY, cs.AxisX).GetNormal();
-                    var p2 = bp + normal;
-                    var axisLine = new LineSegment(bp - normal, p2);
+                    var axisLine = new LineSegment(bp - normal, bp + normal);
 
                     var parts = new Dictionary<Identifier, Part>();
                     if (bolts.PartToBoltTo != null)
