@@ -255,10 +255,10 @@ namespace BIMReview
             switch (SlottedDirectionType(slotDimensionX, slotDimensionY))
             {
                 case SlotDirection.SlotOnBothAxes:
-                    double AreaOfQuarterCircle = Math.Pow(boltGroupDiameter / 2, 2);
+                    double radiusSquared = Math.Pow(boltGroupDiameter / 2, 2);
                     double pX = slotDimensionX + boltGroupDiameter;
                     double pY = slotDimensionY + boltGroupDiameter;
-                    area = (pX * pY) - (0.858407346410207 * AreaOfQuarterCircle);
+                    area = (pX * pY) - (0.858407346410207 * radiusSquared);
                     // Volume must be taken from the plan area before area is overwritten below.
                     volume = area * holeHeight;
 
@@ -329,9 +329,9 @@ namespace BIMReview
         {
             // Because duplicates by base name are dropped with .dwg first, a drawing saved as both
             // counts only as .dwg.
-            var drawingNameExtensions = GetMultipleFiles(drawingDirectory, "*.dwg|*.pdf").ToList();
-            var dwgCount = drawingNameExtensions.Where(file => file.EndsWith(".dwg")).Count();
-            var pdfCount = drawingNameExtensions.Where(file => file.EndsWith(".pdf")).Count();
+            var drawingFiles = GetMultipleFiles(drawingDirectory, "*.dwg|*.pdf").ToList();
+            var dwgCount = drawingFiles.Where(file => file.EndsWith(".dwg")).Count();
+            var pdfCount = drawingFiles.Where(file => file.EndsWith(".pdf")).Count();
             // No .dwg files, including an empty folder, gives ".pdf"; a tie gives ".dwg". EndsWith
             // is case-sensitive, so ".PDF" is not counted.
             if (dwgCount == 0)
@@ -599,13 +599,13 @@ namespace BIMReview
                 var mark = RemoveOutOfDateMarkSuffix(Path.GetFileNameWithoutExtension(cam.FullName));
                 if( PositionEntityMap.ContainsKey(mark))
                 {
-                    var finalPath = Path.GetFileName(cam.FullName);
+                    var camFileName = Path.GetFileName(cam.FullName);
                     foreach (var item in PositionEntityMap[mark])
                     {
-                        item.Body.SetAttribute(CamFileAttributeKey, finalPath);
+                        item.Body.SetAttribute(CamFileAttributeKey, camFileName);
                         // Called once per matching entity, so the same file may be added more than
                         // once.
-                        struwalkerModel.CamFileContainer.AddCamFile(Path.GetDirectoryName(cam.FullName), finalPath);
+                        struwalkerModel.CamFileContainer.AddCamFile(Path.GetDirectoryName(cam.FullName), camFileName);
                     }
                 }
             }
@@ -618,8 +618,8 @@ namespace BIMReview
 
         private string GetTlmpGuidXmlFileName(Model teklaModel)
         {
-            var modelStructExport = Path.Combine(teklaModel.GetInfo().ModelPath, "TLMPCfg.xml");
-            if (File.Exists(modelStructExport))
+            var tlmpConfigPath = Path.Combine(teklaModel.GetInfo().ModelPath, "TLMPCfg.xml");
+            if (File.Exists(tlmpConfigPath))
             {
                 var outputFolderName = string.Empty;
                 var guidXmlFileName = string.Empty;
@@ -627,7 +627,7 @@ namespace BIMReview
                 // DTD content is ignored and no external resources are resolved while reading the
                 // configuration.
                 var readerSettings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null };
-                using (var reader = XmlReader.Create(modelStructExport, readerSettings))
+                using (var reader = XmlReader.Create(tlmpConfigPath, readerSettings))
                 {
                     xElement = XElement.Load(reader);
                 }
