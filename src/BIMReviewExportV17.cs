@@ -376,7 +376,7 @@ namespace BIMReview
                 objectEnum = selector.GetAllObjectsWithType(new[] { typeof(Part), typeof(Tekla.Structures.Model.Assembly), typeof(BoltGroup), typeof(BaseWeld), typeof(Reinforcement), typeof(GridPlane), typeof(Tekla.Structures.Model.Grid), typeof(Task), typeof(TaskDependency) });
             }
 
-            var processedParts = 0;
+            var processedObjects = 0;
             // The form advances about 75 steps across the whole model. For example, 1500 objects
             // give a counter of 21, so progress updates every 21st object. The +1 avoids a zero
             // divisor when there are fewer than 75 objects.
@@ -446,9 +446,9 @@ namespace BIMReview
                         continue;
                     }
 
-                    ++processedParts;
+                    ++processedObjects;
 
-                    if ((processedParts % progressCounter) == 0)
+                    if ((processedObjects % progressCounter) == 0)
                     {
                         progressForm.UpdateProgress(1);
                     }
@@ -487,13 +487,13 @@ namespace BIMReview
                 // the labels beside them say.
                 var totalArea = 0.0; //Store Area in mm
                 var totalVol = 0.0; //Store Volume in mm
-                var totalDef = 0.0; //Store Weight in Kg
+                var totalWeight = 0.0; //Store Weight in Kg
 
                 foreach (var entity in assembly.Entities)
                 {
                     totalArea += entity.Attributes.ContainsKey(areaDefinition) ? ((Area)entity.Attributes[areaDefinition]).MillimetersSquared : 0.0;
                     totalVol += entity.Attributes.ContainsKey(volumeDefinition) ? ((Volume)entity.Attributes[volumeDefinition]).MillimetersCubed : 0.0;
-                    totalDef += entity.Attributes.ContainsKey(weightDefinition) ? ((Mass)entity.Attributes[weightDefinition]).Kilograms : 0.0;
+                    totalWeight += entity.Attributes.ContainsKey(weightDefinition) ? ((Mass)entity.Attributes[weightDefinition]).Kilograms : 0.0;
                 }
                 // The recursive child list already includes deeper levels, so child assemblies
                 // must not sum their own children again here.
@@ -501,23 +501,23 @@ namespace BIMReview
                 {
                     var childTotalArea = 0.0; //Store Area in mm
                     var childTotalVol = 0.0; //Store Volume in mm
-                    var childTotalDef = 0.0; //Store Weight in Kg
+                    var childTotalWeight = 0.0; //Store Weight in Kg
 
                     foreach (var entity in childAssembly.Entities)
                     {
                         childTotalArea += entity.Attributes.ContainsKey(areaDefinition) ? ((Area)entity.Attributes[areaDefinition]).MillimetersSquared : 0.0;
                         childTotalVol += entity.Attributes.ContainsKey(volumeDefinition) ? ((Volume)entity.Attributes[volumeDefinition]).MillimetersCubed : 0.0;
-                        childTotalDef += entity.Attributes.ContainsKey(weightDefinition) ? ((Mass)entity.Attributes[weightDefinition]).Kilograms : 0.0;
+                        childTotalWeight += entity.Attributes.ContainsKey(weightDefinition) ? ((Mass)entity.Attributes[weightDefinition]).Kilograms : 0.0;
                     }
                     totalArea += childTotalArea;
                     totalVol += childTotalVol;
-                    totalDef += childTotalDef;
+                    totalWeight += childTotalWeight;
                 }
 
 
                 assembly.SetAttribute(AreaAttributeKey, (Area)totalArea);
                 assembly.SetAttribute(VolumeAttributeKey, (Volume)totalVol);
-                assembly.SetAttribute(WeightAttributeKey, (Mass)totalDef);
+                assembly.SetAttribute(WeightAttributeKey, (Mass)totalWeight);
             }
         }
 
@@ -525,10 +525,10 @@ namespace BIMReview
         /// Hole geometry comes in model coordinates; the inverse of the part transform brings it
         /// into the part's local space, where the solid is defined.
         /// </summary>
-        private void ProcessSolidHoles(BrepSolid struwalkerSolid, Matrix4 transformToPart, HoleGroupCollection holeGroupCollection)
+        private void ProcessSolidHoles(BrepSolid struwalkerSolid, Matrix4 partTransform, HoleGroupCollection holeGroupCollection)
         {
-            var transformFromPart = default(Matrix4);
-            transformToPart.GetInverseAffine(out transformFromPart);
+            var modelToPart = default(Matrix4);
+            partTransform.GetInverseAffine(out modelToPart);
 
             foreach (var holeGroup in holeGroupCollection.HoleCollections.Values)
             {
@@ -540,14 +540,14 @@ namespace BIMReview
                     {
                         // Only the rotation part is applied to the axis, so directions are not
                         // shifted by the part's translation.
-                        var holeZAxis = transformFromPart.Matrix3 * ConvertDirection(holeOriginalCoords.AxisZ());
-                        var holeStart = transformFromPart * ConvertPosition(sourceHole.StartPoint);
-                        var holeEnd = transformFromPart * ConvertPosition(sourceHole.EndPoint);
+                        var holeZAxis = modelToPart.Matrix3 * ConvertDirection(holeOriginalCoords.AxisZ());
+                        var holeStart = modelToPart * ConvertPosition(sourceHole.StartPoint);
+                        var holeEnd = modelToPart * ConvertPosition(sourceHole.EndPoint);
 
                         var drillHole = new Drill.Hole(Drill.Hole.HoleShape.Round, holeStart, holeZAxis, holeGroup.Radius);
                         // The hole is defined by a start disc and an end disc; drilling sweeps
                         // between them.
-                        var holeEndOfLife = new Drill.Hole(Drill.Hole.HoleShape.Round, holeEnd, holeZAxis, holeGroup.Radius);
+                        var endHole = new Drill.Hole(Drill.Hole.HoleShape.Round, holeEnd, holeZAxis, holeGroup.Radius);
 
                         if (holeGroup.SlotDefinition == null)
                         {
@@ -555,7 +555,7 @@ namespace BIMReview
                             // giving a conical cut.
                             if (holeGroup.Countersunk)
                             {
-                                holeEndOfLife.Radius = 0.5 * holeEndOfLife.Radius;
+                                endHole.Radius = 0.5 * endHole.Radius;
                             }
                         }
                         else
@@ -570,21 +570,21 @@ namespace BIMReview
                                 // The slot vector spans the full slot length along the bolt
                                 // group's X or Y axis. Any other direction leaves the slot vector
                                 // unset.
-                                drillHole.SlotVector = holeGroup.SlotDefinition.Length * (transformFromPart.Matrix3 * ConvertDirection(holeOriginalCoords.AxisX));
+                                drillHole.SlotVector = holeGroup.SlotDefinition.Length * (modelToPart.Matrix3 * ConvertDirection(holeOriginalCoords.AxisX));
                             }
                             else if (holeGroup.SlotDefinition.Direction == SlotDefinition.DirectionEnum.Y)
                             {
-                                drillHole.SlotVector = holeGroup.SlotDefinition.Length * (transformFromPart.Matrix3 * ConvertDirection(holeOriginalCoords.AxisY));
+                                drillHole.SlotVector = holeGroup.SlotDefinition.Length * (modelToPart.Matrix3 * ConvertDirection(holeOriginalCoords.AxisY));
                             }
 
                             // For slots, both discs take the slot shape, vector and half-width.
                             drillHole.Radius = holeGroup.SlotDefinition.HalfWidth;
-                            holeEndOfLife.Shape = drillHole.Shape;
-                            holeEndOfLife.SlotVector = drillHole.SlotVector;
-                            holeEndOfLife.Radius = drillHole.Radius;
+                            endHole.Shape = drillHole.Shape;
+                            endHole.SlotVector = drillHole.SlotVector;
+                            endHole.Radius = drillHole.Radius;
                         }
 
-                        Drill.DrillHole(struwalkerSolid, drillHole, holeEndOfLife, false);
+                        Drill.DrillHole(struwalkerSolid, drillHole, endHole, false);
                     }
                 }
             }
