@@ -55,7 +55,7 @@ namespace BIMReview
             double result = 0;
             // GetBoltGroupLocation changes the work plane to the part's system, so it is saved
             // first and restored before the report properties are read.
-            var initialPlane = (TransformationPlane) teklaModel.GetWorkPlaneHandler().GetCurrentTransformationPlane();
+            var initialPlane = teklaModel.GetWorkPlaneHandler().GetCurrentTransformationPlane();
             BoltGroupLocation boltGroupLocation = GetBoltGroupLocation(teklaModel, teklaPart, bolt);
             teklaModel.GetWorkPlaneHandler().SetCurrentTransformationPlane(initialPlane);
             switch (boltGroupLocation)
@@ -149,13 +149,11 @@ namespace BIMReview
                 var bp = bolts.BoltPositions[0] as Point;
                 if (bp != null)
                 {
-                    var modelObject = (ModelObject)bolts;
-                    var cs = modelObject.GetCoordinateSystem();
+                    var cs = bolts.GetCoordinateSystem();
                     // Half the cut length along the bolt normal, so the axis segment runs
                     // CutLength long and is centred on the first bolt position only.
                     var normal = 0.5 * bolts.CutLength * Vector.Cross(cs.AxisY, cs.AxisX).GetNormal();
-                    var p2 = bp + normal;
-                    var axisLine = new LineSegment(bp - normal, p2);
+                    var axisLine = new LineSegment(bp - normal, bp + normal);
 
                     var parts = new Dictionary<Identifier, Part>();
                     if (bolts.PartToBoltTo != null)
@@ -257,10 +255,10 @@ namespace BIMReview
             switch (SlottedDirectionType(slotDimensionX, slotDimensionY))
             {
                 case SlotDirection.SlotOnBothAxes:
-                    double AreaOfQuarterCircle = Math.Pow(boltGroupDiameter / 2, 2);
+                    double radiusSquared = Math.Pow(boltGroupDiameter / 2, 2);
                     double pX = slotDimensionX + boltGroupDiameter;
                     double pY = slotDimensionY + boltGroupDiameter;
-                    area = (pX * pY) - (0.858407346410207 * AreaOfQuarterCircle);
+                    area = (pX * pY) - (0.858407346410207 * radiusSquared);
                     // Volume must be taken from the plan area before area is overwritten below.
                     volume = area * holeHeight;
 
@@ -331,9 +329,9 @@ namespace BIMReview
         {
             // Because duplicates by base name are dropped with .dwg first, a drawing saved as both
             // counts only as .dwg.
-            var drawingNameExtensions = GetMultipleFiles(drawingDirectory, "*.dwg|*.pdf").ToList();
-            var dwgCount = drawingNameExtensions.Where(file => file.EndsWith(".dwg")).Count();
-            var pdfCount = drawingNameExtensions.Where(file => file.EndsWith(".pdf")).Count();
+            var drawingFiles = GetMultipleFiles(drawingDirectory, "*.dwg|*.pdf").ToList();
+            var dwgCount = drawingFiles.Where(file => file.EndsWith(".dwg")).Count();
+            var pdfCount = drawingFiles.Where(file => file.EndsWith(".pdf")).Count();
             // No .dwg files, including an empty folder, gives ".pdf"; a tie gives ".dwg". EndsWith
             // is case-sensitive, so ".PDF" is not counted.
             if (dwgCount == 0)
@@ -408,24 +406,24 @@ namespace BIMReview
                 {
                     word = word.Substring(0, word.IndexOf('?'));
                 }
-                var isTitle2Title3 = false;
-                var title2Title3 = string.Empty;
+                var hasAlternateKey = false;
+                var alternateKey = string.Empty;
                 // Text after ':' is an alternate part-value key used when the full token has no
                 // value.
                 if (word.Contains(':'))
                 {
-                   isTitle2Title3 = true;
+                   hasAlternateKey = true;
                     var index = word.IndexOf(':');
-                    title2Title3 = word.Substring(index + 1);
+                    alternateKey = word.Substring(index + 1);
                 }
-                var tmp = TemplateNameReportKeyMap[word];
-                if (string.IsNullOrWhiteSpace(tmp) == false && templatePartValues.ContainsKey(tmp))
+                var reportKey = TemplateNameReportKeyMap[word];
+                if (string.IsNullOrWhiteSpace(reportKey) == false && templatePartValues.ContainsKey(reportKey))
                 {
-                    switch (tmp)
+                    switch (reportKey)
                     {
                         case "DRAWING.NAME_BASE":
                             var value = string.Empty;
-                            var drawingNameBase = templatePartValues[tmp].ToString();
+                            var drawingNameBase = templatePartValues[reportKey].ToString();
                             var drawingNameTrim = name.Replace("DRAWING_NAME", string.Empty).Replace("NAME",string.Empty);
                             if (string.IsNullOrWhiteSpace(drawingNameBase) == false)
                             {
@@ -452,25 +450,25 @@ namespace BIMReview
                             if (name.Contains('?'))
                             {
                                 var index = name.IndexOf('?');
-                                var revisionNumber = name.Substring(index + 1);
+                                var nonZeroRevisionText = name.Substring(index + 1);
                                 // The value must be a boxed int. With "?", the text after it is
                                 // written only when the revision is non-zero.
-                                switch ((int)templatePartValues[tmp])
+                                switch ((int)templatePartValues[reportKey])
                                 {
                                     case 0:
                                         plotFileNameTemplate = plotFileNameTemplate.Replace("%" + name + "%", string.Empty);
                                         break;
                                     default:
-                                        plotFileNameTemplate = plotFileNameTemplate.Replace("%" + name + "%", revisionNumber);
+                                        plotFileNameTemplate = plotFileNameTemplate.Replace("%" + name + "%", nonZeroRevisionText);
                                         break;
                                 }
                             }
                             else
                             {
-                                var actualValue = (int) templatePartValues[tmp];
+                                var actualValue = (int) templatePartValues[reportKey];
                                 if (actualValue > 0)
                                 {
-                                    var revisionNumber = templatePartValues[tmp].ToString();
+                                    var revisionNumber = templatePartValues[reportKey].ToString();
                                     plotFileNameTemplate = plotFileNameTemplate.Replace("%" + name + "%", revisionNumber);
                                 }
                                 else
@@ -490,8 +488,7 @@ namespace BIMReview
                         case "DRAWING.USERDEFINED.DRAWING_USERFIELD_7":
                         case "DRAWING.USERDEFINED.DRAWING_USERFIELD_8":
                         case "DRAWING.USERDEFINED.DRAWING_USERFIELD_9":
-                            var title3 = templatePartValues[tmp].ToString();
-                            plotFileNameTemplate = plotFileNameTemplate.Replace("%" + name + "%", title3);
+                            plotFileNameTemplate = plotFileNameTemplate.Replace("%" + name + "%", templatePartValues[reportKey].ToString());
                             break;
                     }
                 }
@@ -499,10 +496,10 @@ namespace BIMReview
                 {
                     if (string.IsNullOrWhiteSpace(name) == false)
                     {
-                        if (templatePartValues.ContainsKey(name) || templatePartValues.ContainsKey(title2Title3))
+                        if (templatePartValues.ContainsKey(name) || templatePartValues.ContainsKey(alternateKey))
                         {
                             plotFileNameTemplate = plotFileNameTemplate.Replace("%" + name + "%",
-                                isTitle2Title3 && templatePartValues.ContainsKey(title2Title3) ? templatePartValues[title2Title3].ToString() : templatePartValues[name].ToString());
+                                hasAlternateKey && templatePartValues.ContainsKey(alternateKey) ? templatePartValues[alternateKey].ToString() : templatePartValues[name].ToString());
                             // Skips the clearing branches below once the token has a part value.
                             continue;
                         }
@@ -513,7 +510,7 @@ namespace BIMReview
                             string.Empty);
                     }
                     else if (templateInputValues.Contains(name) && !templatePartValues.ContainsKey(name) ||
-                             templateInputValues.Contains(title2Title3) && !templatePartValues.ContainsKey(title2Title3))
+                             templateInputValues.Contains(alternateKey) && !templatePartValues.ContainsKey(alternateKey))
                     {
                         plotFileNameTemplate = plotFileNameTemplate.Replace("%" + name + "%",
                             string.Empty);
@@ -562,7 +559,7 @@ namespace BIMReview
                 }
             }
         }
-        private void CreateandAttachCamFiles(Model teklaModel, StruWalkerModel struwalkerModel, bool selectedObjectsOnly, string camfolderPath)
+        private void CreateAndAttachCamFiles(Model teklaModel, StruWalkerModel struwalkerModel, bool selectedObjectsOnly, string camfolderPath)
         {
             var camfolder = string.Empty;
             DirectoryInfo dir = null;
@@ -602,13 +599,13 @@ namespace BIMReview
                 var mark = RemoveOutOfDateMarkSuffix(Path.GetFileNameWithoutExtension(cam.FullName));
                 if( PositionEntityMap.ContainsKey(mark))
                 {
-                    var finalPath = Path.GetFileName(cam.FullName);
+                    var camFileName = Path.GetFileName(cam.FullName);
                     foreach (var item in PositionEntityMap[mark])
                     {
-                        item.Body.SetAttribute(CamFileAttributeKey, finalPath);
+                        item.Body.SetAttribute(CamFileAttributeKey, camFileName);
                         // Called once per matching entity, so the same file may be added more than
                         // once.
-                        struwalkerModel.CamFileContainer.AddCamFile(Path.GetDirectoryName(cam.FullName), finalPath);
+                        struwalkerModel.CamFileContainer.AddCamFile(Path.GetDirectoryName(cam.FullName), camFileName);
                     }
                 }
             }
@@ -621,8 +618,8 @@ namespace BIMReview
 
         private string GetTlmpGuidXmlFileName(Model teklaModel)
         {
-            var modelStructExport = Path.Combine(teklaModel.GetInfo().ModelPath, "TLMPCfg.xml");
-            if (File.Exists(modelStructExport))
+            var tlmpConfigPath = Path.Combine(teklaModel.GetInfo().ModelPath, "TLMPCfg.xml");
+            if (File.Exists(tlmpConfigPath))
             {
                 var outputFolderName = string.Empty;
                 var guidXmlFileName = string.Empty;
@@ -630,7 +627,7 @@ namespace BIMReview
                 // DTD content is ignored and no external resources are resolved while reading the
                 // configuration.
                 var readerSettings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null };
-                using (var reader = XmlReader.Create(modelStructExport, readerSettings))
+                using (var reader = XmlReader.Create(tlmpConfigPath, readerSettings))
                 {
                     xElement = XElement.Load(reader);
                 }
