@@ -611,66 +611,66 @@ namespace BIMReview {
             AttributeDefinition attributeDefinition = null;
             // The review definition comes from the user attribute getters, so its key is the "EUA"
             // form that ExtractUserAttributes looks for.
-            foreach (var userAttirbute in mUserAttributeDefinitions) {
-                switch (userAttirbute.Value.Item2) {
+            foreach (var userAttribute in mUserAttributeDefinitions) {
+                switch (userAttribute.Value.Item2) {
                 case "Text":
                 default:
-                    attributeDefinition = GetStringUserAttributeDefinition(struwalkerModel, userAttirbute);
-                    if (getTextSuccess && textResult.ContainsKey(userAttirbute.Key)) {
-                        struwalkerEntity.SetAttribute(attributeDefinition.Key, textResult[userAttirbute.Key].ToString());
-                    } else if (getDoubleSuccess && doubleResult.ContainsKey(userAttirbute.Key)) {
-                        double result = (double) doubleResult[userAttirbute.Key];
+                    attributeDefinition = GetStringUserAttributeDefinition(struwalkerModel, userAttribute);
+                    if (getTextSuccess && textResult.ContainsKey(userAttribute.Key)) {
+                        struwalkerEntity.SetAttribute(attributeDefinition.Key, textResult[userAttribute.Key].ToString());
+                    } else if (getDoubleSuccess && doubleResult.ContainsKey(userAttribute.Key)) {
+                        double result = (double) doubleResult[userAttribute.Key];
                         struwalkerEntity.SetAttribute(attributeDefinition.Key, result.ToString("#0.000"));
-                    } else if (getIntegerSuccess && integerResult.ContainsKey(userAttirbute.Key)) {
-                        int result = (int) integerResult[userAttirbute.Key];
+                    } else if (getIntegerSuccess && integerResult.ContainsKey(userAttribute.Key)) {
+                        int result = (int) integerResult[userAttribute.Key];
                         struwalkerEntity.SetAttribute(attributeDefinition.Key, result.ToString());
                     }
                     break;
                 case "Integer":
-                    attributeDefinition = GetIntegerUserAttributeDefinition(struwalkerModel, userAttirbute);
-                    if (getTextSuccess && textResult.ContainsKey(userAttirbute.Key)) {
+                    attributeDefinition = GetIntegerUserAttributeDefinition(struwalkerModel, userAttribute);
+                    if (getTextSuccess && textResult.ContainsKey(userAttribute.Key)) {
                         int result;
-                        if (!int.TryParse(textResult[userAttirbute.Key].ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out result)) {
+                        if (!int.TryParse(textResult[userAttribute.Key].ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out result)) {
                             continue;
                         }
                         struwalkerEntity.SetAttribute(attributeDefinition.Key, result);
-                    } else if (getDoubleSuccess && doubleResult.ContainsKey(userAttirbute.Key)) {
-                        double result = (double) doubleResult[userAttirbute.Key];
+                    } else if (getDoubleSuccess && doubleResult.ContainsKey(userAttribute.Key)) {
+                        double result = (double) doubleResult[userAttribute.Key];
                         // Truncating toward zero turns 2.7 into 2.
                         struwalkerEntity.SetAttribute(attributeDefinition.Key, (int) result);
-                    } else if (getIntegerSuccess && integerResult.ContainsKey(userAttirbute.Key)) {
+                    } else if (getIntegerSuccess && integerResult.ContainsKey(userAttribute.Key)) {
                         if (attributeDefinition.DataType == typeof(bool)) {
                             // The comparison with 0 decides the stored bool, so any non-zero
                             // integer gives the same result as 1.
-                            struwalkerEntity.SetAttribute(attributeDefinition.Key, (int) integerResult[userAttirbute.Key] != 0);
+                            struwalkerEntity.SetAttribute(attributeDefinition.Key, (int) integerResult[userAttribute.Key] != 0);
                         } else {
-                            struwalkerEntity.SetAttribute(attributeDefinition.Key, (int) integerResult[userAttirbute.Key]);
+                            struwalkerEntity.SetAttribute(attributeDefinition.Key, (int) integerResult[userAttribute.Key]);
                         }
                     }
                     break;
                 case "Decimal":
-                    attributeDefinition = GetDoubleUserAttributeDefinition(struwalkerModel, userAttirbute);
-                    if (getDoubleSuccess && doubleResult.ContainsKey(userAttirbute.Key)) {
-                        struwalkerEntity.SetAttribute(attributeDefinition.Key, Convert.ToSingle((double) doubleResult[userAttirbute.Key]));
-                    } else if (getIntegerSuccess && integerResult.ContainsKey(userAttirbute.Key)) {
-                        int result = (int) integerResult[userAttirbute.Key];
+                    attributeDefinition = GetDoubleUserAttributeDefinition(struwalkerModel, userAttribute);
+                    if (getDoubleSuccess && doubleResult.ContainsKey(userAttribute.Key)) {
+                        struwalkerEntity.SetAttribute(attributeDefinition.Key, Convert.ToSingle((double) doubleResult[userAttribute.Key]));
+                    } else if (getIntegerSuccess && integerResult.ContainsKey(userAttribute.Key)) {
+                        int result = (int) integerResult[userAttribute.Key];
                         struwalkerEntity.SetAttribute(attributeDefinition.Key, Convert.ToSingle(result));
-                    } else if (getTextSuccess && textResult.ContainsKey(userAttirbute.Key)) {
+                    } else if (getTextSuccess && textResult.ContainsKey(userAttribute.Key)) {
                         float result;
-                        if (!float.TryParse(textResult[userAttirbute.Key].ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out result)) {
+                        if (!float.TryParse(textResult[userAttribute.Key].ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out result)) {
                             continue;
                         }
                         struwalkerEntity.SetAttribute(attributeDefinition.Key, result);
                     }
                     break;
                 case "Date":
-                    attributeDefinition = GetDateUserAttributeDefinition(struwalkerModel, userAttirbute);
-                    if (getIntegerSuccess && integerResult.ContainsKey(userAttirbute.Key)) {
-                        int result = (int) integerResult[userAttirbute.Key];
+                    attributeDefinition = GetDateUserAttributeDefinition(struwalkerModel, userAttribute);
+                    if (getIntegerSuccess && integerResult.ContainsKey(userAttribute.Key)) {
+                        int result = (int) integerResult[userAttribute.Key];
                         // The integer is read as seconds after UnixEpochTIme.
                         struwalkerEntity.SetAttribute(attributeDefinition.Key, UnixEpochTIme.AddSeconds(result));
-                    } else if (getDoubleSuccess && doubleResult.ContainsKey(userAttirbute.Key)) {
-                        double result = (double) doubleResult[userAttirbute.Key];
+                    } else if (getDoubleSuccess && doubleResult.ContainsKey(userAttribute.Key)) {
+                        double result = (double) doubleResult[userAttribute.Key];
                         struwalkerEntity.SetAttribute(attributeDefinition.Key, UnixEpochTIme.AddSeconds((int) result));
                     }
                     break;
@@ -693,62 +693,62 @@ namespace BIMReview {
             var getIntegerSuccess = teklaAssembly.GetIntegerUserProperties(ref integerResult);
 
             AttributeDefinition attributeDefinition = null;
-            foreach (var userAttirbute in mUserAttributeDefinitions) {
-                switch (userAttirbute.Value.Item2) {
+            foreach (var userAttribute in mUserAttributeDefinitions) {
+                switch (userAttribute.Value.Item2) {
                 case "Text":
                 default:
-                    attributeDefinition = GetStringUserAttributeDefinition(struwalkerModel, userAttirbute);
-                    if (getTextSuccess && textResult.ContainsKey(userAttirbute.Key)) {
-                        struwalkerAssembly.SetAttribute(attributeDefinition.Key, textResult[userAttirbute.Key].ToString());
-                    } else if (getDoubleSuccess && doubleResult.ContainsKey(userAttirbute.Key)) {
-                        double result = (double) doubleResult[userAttirbute.Key];
+                    attributeDefinition = GetStringUserAttributeDefinition(struwalkerModel, userAttribute);
+                    if (getTextSuccess && textResult.ContainsKey(userAttribute.Key)) {
+                        struwalkerAssembly.SetAttribute(attributeDefinition.Key, textResult[userAttribute.Key].ToString());
+                    } else if (getDoubleSuccess && doubleResult.ContainsKey(userAttribute.Key)) {
+                        double result = (double) doubleResult[userAttribute.Key];
                         struwalkerAssembly.SetAttribute(attributeDefinition.Key, result.ToString("#0.000"));
-                    } else if (getIntegerSuccess && integerResult.ContainsKey(userAttirbute.Key)) {
-                        int result = (int) integerResult[userAttirbute.Key];
+                    } else if (getIntegerSuccess && integerResult.ContainsKey(userAttribute.Key)) {
+                        int result = (int) integerResult[userAttribute.Key];
                         struwalkerAssembly.SetAttribute(attributeDefinition.Key, result.ToString());
                     }
                     break;
                 case "Integer":
-                    attributeDefinition = GetIntegerUserAttributeDefinition(struwalkerModel, userAttirbute);
-                    if (getTextSuccess && textResult.ContainsKey(userAttirbute.Key)) {
+                    attributeDefinition = GetIntegerUserAttributeDefinition(struwalkerModel, userAttribute);
+                    if (getTextSuccess && textResult.ContainsKey(userAttribute.Key)) {
                         int result;
-                        if (!int.TryParse(textResult[userAttirbute.Key].ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out result)) {
+                        if (!int.TryParse(textResult[userAttribute.Key].ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out result)) {
                             continue;
                         }
                         struwalkerAssembly.SetAttribute(attributeDefinition.Key, result);
-                    } else if (getDoubleSuccess && doubleResult.ContainsKey(userAttirbute.Key)) {
-                        double result = (double) doubleResult[userAttirbute.Key];
+                    } else if (getDoubleSuccess && doubleResult.ContainsKey(userAttribute.Key)) {
+                        double result = (double) doubleResult[userAttribute.Key];
                         struwalkerAssembly.SetAttribute(attributeDefinition.Key, (int) result);
-                    } else if (getIntegerSuccess && integerResult.ContainsKey(userAttirbute.Key)) {
+                    } else if (getIntegerSuccess && integerResult.ContainsKey(userAttribute.Key)) {
                         if (attributeDefinition.DataType == typeof(bool)) {
-                            struwalkerAssembly.SetAttribute(attributeDefinition.Key, (int) integerResult[userAttirbute.Key] != 0);
+                            struwalkerAssembly.SetAttribute(attributeDefinition.Key, (int) integerResult[userAttribute.Key] != 0);
                         } else {
-                            struwalkerAssembly.SetAttribute(attributeDefinition.Key, (int) integerResult[userAttirbute.Key]);
+                            struwalkerAssembly.SetAttribute(attributeDefinition.Key, (int) integerResult[userAttribute.Key]);
                         }
                     }
                     break;
                 case "Decimal":
-                    attributeDefinition = GetDoubleUserAttributeDefinition(struwalkerModel, userAttirbute);
-                    if (getDoubleSuccess && doubleResult.ContainsKey(userAttirbute.Key)) {
-                        struwalkerAssembly.SetAttribute(attributeDefinition.Key, Convert.ToSingle((double) doubleResult[userAttirbute.Key]));
-                    } else if (getIntegerSuccess && integerResult.ContainsKey(userAttirbute.Key)) {
-                        int result = (int) integerResult[userAttirbute.Key];
+                    attributeDefinition = GetDoubleUserAttributeDefinition(struwalkerModel, userAttribute);
+                    if (getDoubleSuccess && doubleResult.ContainsKey(userAttribute.Key)) {
+                        struwalkerAssembly.SetAttribute(attributeDefinition.Key, Convert.ToSingle((double) doubleResult[userAttribute.Key]));
+                    } else if (getIntegerSuccess && integerResult.ContainsKey(userAttribute.Key)) {
+                        int result = (int) integerResult[userAttribute.Key];
                         struwalkerAssembly.SetAttribute(attributeDefinition.Key, Convert.ToSingle(result));
-                    } else if (getTextSuccess && textResult.ContainsKey(userAttirbute.Key)) {
+                    } else if (getTextSuccess && textResult.ContainsKey(userAttribute.Key)) {
                         float result;
-                        if (!float.TryParse(textResult[userAttirbute.Key].ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out result)) {
+                        if (!float.TryParse(textResult[userAttribute.Key].ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out result)) {
                             continue;
                         }
                         struwalkerAssembly.SetAttribute(attributeDefinition.Key, result);
                     }
                     break;
                 case "Date":
-                    attributeDefinition = GetDateUserAttributeDefinition(struwalkerModel, userAttirbute);
-                    if (getIntegerSuccess && integerResult.ContainsKey(userAttirbute.Key)) {
-                        int result = (int) integerResult[userAttirbute.Key];
+                    attributeDefinition = GetDateUserAttributeDefinition(struwalkerModel, userAttribute);
+                    if (getIntegerSuccess && integerResult.ContainsKey(userAttribute.Key)) {
+                        int result = (int) integerResult[userAttribute.Key];
                         struwalkerAssembly.SetAttribute(attributeDefinition.Key, UnixEpochTIme.AddSeconds(result));
-                    } else if (getDoubleSuccess && doubleResult.ContainsKey(userAttirbute.Key)) {
-                        double result = (double) doubleResult[userAttirbute.Key];
+                    } else if (getDoubleSuccess && doubleResult.ContainsKey(userAttribute.Key)) {
+                        double result = (double) doubleResult[userAttribute.Key];
                         struwalkerAssembly.SetAttribute(attributeDefinition.Key, UnixEpochTIme.AddSeconds((int) result));
                     }
                     break;
