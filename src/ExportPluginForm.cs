@@ -197,8 +197,7 @@ namespace BIMReview
             {
                 // Opens a model connection on each click, so that ModelPath reflects the model
                 // that is open now.
-                Model m = new Model();
-                var modelInfo = m.GetInfo();
+                var modelInfo = new Model().GetInfo();
 
                 // Starts the save dialog in the open model's folder. This is also the prefix that
                 // is tested below to make the path relative.
