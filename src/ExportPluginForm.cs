@@ -214,11 +214,11 @@ namespace BIMReview
                         // The version is written to a static property, not to a bound control. It
                         // changes only when the user confirms this dialog, so cancelling leaves
                         // the previous version in place.
-                        BIMReviewExport.BIMReviewFileVersion = (byte?)14;
+                        BIMReviewExport.BIMReviewFileVersion = 14;
                     }
                     else
                     {
-                        BIMReviewExport.BIMReviewFileVersion = (byte?)4;
+                        BIMReviewExport.BIMReviewFileVersion = 4;
                     }
 
                     // ReSharper disable once SuggestVarOrType_BuiltInTypes
