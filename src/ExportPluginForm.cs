@@ -197,8 +197,7 @@ namespace BIMReview
             {
                 // Opens a model connection on each click, so that ModelPath reflects the model
                 // that is open now.
-                Model m = new Model();
-                var modelInfo = m.GetInfo();
+                var modelInfo = new Model().GetInfo();
 
                 // Starts the save dialog in the open model's folder. This is also the prefix that
                 // is tested below to make the path relative.
@@ -215,11 +214,11 @@ namespace BIMReview
                         // The version is written to a static property, not to a bound control. It
                         // changes only when the user confirms this dialog, so cancelling leaves
                         // the previous version in place.
-                        BIMReviewExport.BIMReviewFileVersion = (byte?)14;
+                        BIMReviewExport.BIMReviewFileVersion = 14;
                     }
                     else
                     {
-                        BIMReviewExport.BIMReviewFileVersion = (byte?)4;
+                        BIMReviewExport.BIMReviewFileVersion = 4;
                     }
 
                     // ReSharper disable once SuggestVarOrType_BuiltInTypes
