@@ -68,10 +68,10 @@ namespace BIMReview
 
                     // Projecting onto Z orders the two points, because the order Intersect returns
                     // them in is not relied on.
-                    double XDistance1 = lookDir.Dot((intersection1 - BoltGroupCoords.Origin).ToVector());
-                    double XDistance2 = lookDir.Dot((intersection2 - BoltGroupCoords.Origin).ToVector());
+                    double zDistance1 = lookDir.Dot((intersection1 - BoltGroupCoords.Origin).ToVector());
+                    double zDistance2 = lookDir.Dot((intersection2 - BoltGroupCoords.Origin).ToVector());
 
-                    if (XDistance1 > XDistance2)
+                    if (zDistance1 > zDistance2)
                     {
                         this.Add(new BoltHole(intersection1, intersection2));
                     }
