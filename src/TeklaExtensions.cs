@@ -209,7 +209,7 @@ namespace BIMReview
             hevent.Handled = true;
         }
 
-        private void ControlsButtons_OkClicked(object sender, System.EventArgs e)
+        private void ControlButtons_OkClicked(object sender, System.EventArgs e)
         {
             // Apply has to run before Modify so the dialog values are stored before the plugin
             // uses them.
@@ -218,7 +218,7 @@ namespace BIMReview
             this.Close();
         }
 
-        private void ControlsButtons_CancelClicked(object sender, System.EventArgs e)
+        private void ControlButtons_CancelClicked(object sender, System.EventArgs e)
         {
             this.Close();
         }
@@ -276,8 +276,8 @@ namespace BIMReview
             this.mControlButtons.Name = "mControlButtons";
             this.mControlButtons.Size = new System.Drawing.Size(484, 30);
             this.mControlButtons.TabIndex = 0;
-            this.mControlButtons.OkClicked += new System.EventHandler(this.ControlsButtons_OkClicked);
-            this.mControlButtons.CancelClicked += new System.EventHandler(this.ControlsButtons_CancelClicked);
+            this.mControlButtons.OkClicked += new System.EventHandler(this.ControlButtons_OkClicked);
+            this.mControlButtons.CancelClicked += new System.EventHandler(this.ControlButtons_CancelClicked);
             // 
             // structuresExtender
             // 
