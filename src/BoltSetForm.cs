@@ -176,8 +176,7 @@ namespace BIMReview
 
         foreach (XElement element in xmlFile.Elements("BoltSet"))
         {
-          string type = element.Attribute("Type").Value;
-          string[] typeSplit = type.Split(',');
+          string[] typeSplit = element.Attribute("Type").Value.Split(',');
 
           mBoltSetGridView.Rows.Add(element.Attribute("Name").Value, typeSplit[0], typeSplit[1], typeSplit[2]);
 

@@ -57,8 +57,7 @@ namespace BIMReview
                 Point holeRight = holePoint + 0.5 * boltGroup.CutLength * lookDir;
                 Point holeLeft = holePoint - 0.5 * boltGroup.CutLength * lookDir;
 
-                LineSegment lineseg = new LineSegment(holeRight, holeLeft);
-                ArrayList intersections = solid.Intersect(lineseg);
+                ArrayList intersections = solid.Intersect(new LineSegment(holeRight, holeLeft));
                 // Only a clean entry and exit are kept; a segment that misses the solid, grazes it
                 // or passes through it more than once adds no hole.
                 if (intersections.Count == 2)
@@ -228,9 +227,7 @@ namespace BIMReview
             using (OpenFileDialog fileDialog = new OpenFileDialog())
             {
                 fileDialog.Filter = "BIM-Review file (*.bswx)|*.bswx";
-                DialogResult result = fileDialog.ShowDialog();
-
-                if (result == System.Windows.Forms.DialogResult.OK)
+                if (fileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     // SetAttributeValue writes through the bound attribute, so the path is saved
                     // with the plugin values rather than just shown.
