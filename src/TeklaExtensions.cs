@@ -57,8 +57,7 @@ namespace BIMReview
                 Point holeRight = holePoint + 0.5 * boltGroup.CutLength * lookDir;
                 Point holeLeft = holePoint - 0.5 * boltGroup.CutLength * lookDir;
 
-                LineSegment lineseg = new LineSegment(holeRight, holeLeft);
-                ArrayList intersections = solid.Intersect(lineseg);
+                ArrayList intersections = solid.Intersect(new LineSegment(holeRight, holeLeft));
                 // Only a clean entry and exit are kept; a segment that misses the solid, grazes it
                 // or passes through it more than once adds no hole.
                 if (intersections.Count == 2)
@@ -68,10 +67,10 @@ namespace BIMReview
 
                     // Projecting onto Z orders the two points, because the order Intersect returns
                     // them in is not relied on.
-                    double XDistance1 = lookDir.Dot((intersection1 - BoltGroupCoords.Origin).ToVector());
-                    double XDistance2 = lookDir.Dot((intersection2 - BoltGroupCoords.Origin).ToVector());
+                    double zDistance1 = lookDir.Dot((intersection1 - BoltGroupCoords.Origin).ToVector());
+                    double zDistance2 = lookDir.Dot((intersection2 - BoltGroupCoords.Origin).ToVector());
 
-                    if (XDistance1 > XDistance2)
+                    if (zDistance1 > zDistance2)
                     {
                         this.Add(new BoltHole(intersection1, intersection2));
                     }
@@ -209,7 +208,7 @@ namespace BIMReview
             hevent.Handled = true;
         }
 
-        private void ControlsButtons_OkClicked(object sender, System.EventArgs e)
+        private void ControlButtons_OkClicked(object sender, System.EventArgs e)
         {
             // Apply has to run before Modify so the dialog values are stored before the plugin
             // uses them.
@@ -218,7 +217,7 @@ namespace BIMReview
             this.Close();
         }
 
-        private void ControlsButtons_CancelClicked(object sender, System.EventArgs e)
+        private void ControlButtons_CancelClicked(object sender, System.EventArgs e)
         {
             this.Close();
         }
@@ -228,9 +227,7 @@ namespace BIMReview
             using (OpenFileDialog fileDialog = new OpenFileDialog())
             {
                 fileDialog.Filter = "BIM-Review file (*.bswx)|*.bswx";
-                DialogResult result = fileDialog.ShowDialog();
-
-                if (result == System.Windows.Forms.DialogResult.OK)
+                if (fileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     // SetAttributeValue writes through the bound attribute, so the path is saved
                     // with the plugin values rather than just shown.
@@ -276,8 +273,8 @@ namespace BIMReview
             this.mControlButtons.Name = "mControlButtons";
             this.mControlButtons.Size = new System.Drawing.Size(484, 30);
             this.mControlButtons.TabIndex = 0;
-            this.mControlButtons.OkClicked += new System.EventHandler(this.ControlsButtons_OkClicked);
-            this.mControlButtons.CancelClicked += new System.EventHandler(this.ControlsButtons_CancelClicked);
+            this.mControlButtons.OkClicked += new System.EventHandler(this.ControlButtons_OkClicked);
+            this.mControlButtons.CancelClicked += new System.EventHandler(this.ControlButtons_CancelClicked);
             // 
             // structuresExtender
             // 
