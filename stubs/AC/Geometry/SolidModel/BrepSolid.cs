@@ -142,7 +142,7 @@ namespace AC.Shared.Geometry.SolidModel
         {
             List<Vertex> vertices = Vertices.ToList();
             List<Edge> edges = Edges.ToList();
-            XElement result = new XElement("Solid",
+            return new XElement("Solid",
                 vertices.Select(vertex => new XElement("Vertex", new XAttribute("P", vertex.Position))),
                 edges.Select(edge => new XElement("Edge",
                     new XAttribute("S", vertices.IndexOf(edge.StartVertex)),
@@ -154,7 +154,6 @@ namespace AC.Shared.Geometry.SolidModel
                             new XElement("Coedge", new XAttribute("Edge", edges.IndexOf(coedge.Edge)),
                                 new XAttribute("Reverse", coedge.Sense == Coedge.Direction.Reverse))))))))))),
                 Holes.Select(hole => new XElement("Hole", HoleXml("Start", hole.Item1), HoleXml("End", hole.Item2))));
-            return result;
         }
 
         /// <summary>
