@@ -16,7 +16,7 @@ using Assembly = AC.Applications.StruWalker.Controls.Assembly;
 namespace BIMReview.Tests
 {
   /// <summary>
-  /// The export of parts, assemblies, attributes, profiles and grids (J1, J3, J8).
+  /// The export of parts, assemblies, attributes, profiles and grids.
   /// </summary>
   public class ExportTests
   {
