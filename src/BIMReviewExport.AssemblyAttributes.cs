@@ -139,16 +139,16 @@ namespace BIMReview
                 struwalkerAssembly.SetAttribute(DrawingRevisionNumberAttributeKey, integerReports[TeklaAttributes.DrawingRevisionNumberReportKey]);
             if (gotStringReports && stringReports.ContainsKey(TeklaAttributes.DrawingRevisionReportKey))
                 struwalkerAssembly.SetAttribute(DrawingRevisionAttributeKey, stringReports[TeklaAttributes.DrawingRevisionReportKey]);
-            // Report dates are seconds counted from UnixEpochTIme, unboxed as int. For example,
+            // Report dates are seconds counted from UnixEpochTime, unboxed as int. For example,
             // 86400 gives the epoch plus one day.
             if (gotIntegerReports && integerReports.ContainsKey(TeklaAttributes.DrawingRevisionDateReportKey))
-                struwalkerAssembly.SetAttribute(DrawingRevisionDateAttributeKey, UserAttributeLogic.UnixEpochTIme.AddSeconds((int)integerReports[TeklaAttributes.DrawingRevisionDateReportKey]));
+                struwalkerAssembly.SetAttribute(DrawingRevisionDateAttributeKey, UserAttributeLogic.UnixEpochTime.AddSeconds((int)integerReports[TeklaAttributes.DrawingRevisionDateReportKey]));
             if (gotIntegerReports && integerReports.ContainsKey(TeklaAttributes.DrawingCreateDateReportKey))
-                struwalkerAssembly.SetAttribute(DrawingDateCreatedAttributeKey, UserAttributeLogic.UnixEpochTIme.AddSeconds((int)integerReports[TeklaAttributes.DrawingCreateDateReportKey]));
+                struwalkerAssembly.SetAttribute(DrawingDateCreatedAttributeKey, UserAttributeLogic.UnixEpochTime.AddSeconds((int)integerReports[TeklaAttributes.DrawingCreateDateReportKey]));
             if (gotIntegerReports && integerReports.ContainsKey(TeklaAttributes.DrawingModifyDateReportKey))
-                struwalkerAssembly.SetAttribute(DrawingDateModifiedAttributeKey, UserAttributeLogic.UnixEpochTIme.AddSeconds((int)integerReports[TeklaAttributes.DrawingModifyDateReportKey]));
+                struwalkerAssembly.SetAttribute(DrawingDateModifiedAttributeKey, UserAttributeLogic.UnixEpochTime.AddSeconds((int)integerReports[TeklaAttributes.DrawingModifyDateReportKey]));
             if (gotIntegerReports && integerReports.ContainsKey(TeklaAttributes.DrawingIssueDateReportKey))
-                struwalkerAssembly.SetAttribute(DrawingDateIssuedAttributeKey, UserAttributeLogic.UnixEpochTIme.AddSeconds((int)integerReports[TeklaAttributes.DrawingIssueDateReportKey]));
+                struwalkerAssembly.SetAttribute(DrawingDateIssuedAttributeKey, UserAttributeLogic.UnixEpochTime.AddSeconds((int)integerReports[TeklaAttributes.DrawingIssueDateReportKey]));
             #endregion
         }
         #endregion

@@ -413,17 +413,17 @@ namespace BIMReview
         /// <summary>
         /// This is the string that is used to retrieve a Flange Slope property
         /// </summary>
-        private static readonly string ProfileFlageSlopeAttributeKey = "Flange Slope";
+        private static readonly string ProfileFlangeSlopeAttributeKey = "Flange Slope";
 
         /// <summary>
         /// This is the string that is used to retrieve a Flange Thickness one property
         /// </summary>
-        private static readonly string ProfileFlageThicknessOneAttributeKey = "Flange Thickness 1";
+        private static readonly string ProfileFlangeThicknessOneAttributeKey = "Flange Thickness 1";
 
         /// <summary>
         /// This is the string that is used to retrieve a Flange Thickness two property
         /// </summary>
-        private static readonly string ProfileFlageThicknessTwoAttributeKey = "Flange Thickness 2";
+        private static readonly string ProfileFlangeThicknessTwoAttributeKey = "Flange Thickness 2";
 
         /// <summary>
         /// This is the string that is used to retrieve a Rounding Radius one property

@@ -560,25 +560,25 @@ namespace BIMReview
 			if (hasIntReportProperties && intReportProperties.ContainsKey(TeklaAttributes.DrawingRevisionDateReportKey))
 			{
 				// Dates are read as whole seconds counted from the Unix epoch.
-				struwalkerEntity.SetAttribute(DrawingRevisionDateAttributeKey, UserAttributeLogic.UnixEpochTIme.AddSeconds((int)intReportProperties[TeklaAttributes.DrawingRevisionDateReportKey]));
+				struwalkerEntity.SetAttribute(DrawingRevisionDateAttributeKey, UserAttributeLogic.UnixEpochTime.AddSeconds((int)intReportProperties[TeklaAttributes.DrawingRevisionDateReportKey]));
 			}
 
 			//Drawing created date
 			if (hasIntReportProperties && intReportProperties.ContainsKey(TeklaAttributes.DrawingCreateDateReportKey))
 			{
-				struwalkerEntity.SetAttribute(DrawingDateCreatedAttributeKey, UserAttributeLogic.UnixEpochTIme.AddSeconds((int)intReportProperties[TeklaAttributes.DrawingCreateDateReportKey]));
+				struwalkerEntity.SetAttribute(DrawingDateCreatedAttributeKey, UserAttributeLogic.UnixEpochTime.AddSeconds((int)intReportProperties[TeklaAttributes.DrawingCreateDateReportKey]));
 			}
 
 			//Drawing modified date
 			if (hasIntReportProperties && intReportProperties.ContainsKey(TeklaAttributes.DrawingModifyDateReportKey))
 			{
-				struwalkerEntity.SetAttribute(DrawingDateModifiedAttributeKey, UserAttributeLogic.UnixEpochTIme.AddSeconds((int)intReportProperties[TeklaAttributes.DrawingModifyDateReportKey]));
+				struwalkerEntity.SetAttribute(DrawingDateModifiedAttributeKey, UserAttributeLogic.UnixEpochTime.AddSeconds((int)intReportProperties[TeklaAttributes.DrawingModifyDateReportKey]));
 			}
 
 			//Drawing issue date
 			if (hasIntReportProperties && intReportProperties.ContainsKey(TeklaAttributes.DrawingIssueDateReportKey))
 			{
-				struwalkerEntity.SetAttribute(DrawingDateIssuedAttributeKey, UserAttributeLogic.UnixEpochTIme.AddSeconds((int)intReportProperties[TeklaAttributes.DrawingIssueDateReportKey]));
+				struwalkerEntity.SetAttribute(DrawingDateIssuedAttributeKey, UserAttributeLogic.UnixEpochTime.AddSeconds((int)intReportProperties[TeklaAttributes.DrawingIssueDateReportKey]));
 			}
 		}
 
@@ -594,8 +594,8 @@ namespace BIMReview
 			{
 				case Profile.ShapeEnum.IShape:
 					IProfile iProfileEndOne = partProfile as IProfile;
-					struwalkerEntity.SetAttribute(ProfileFlageSlopeAttributeKey, iProfileEndOne.FlangeSlope);
-					struwalkerEntity.SetAttribute(ProfileFlageThicknessOneAttributeKey,
+					struwalkerEntity.SetAttribute(ProfileFlangeSlopeAttributeKey, iProfileEndOne.FlangeSlope);
+					struwalkerEntity.SetAttribute(ProfileFlangeThicknessOneAttributeKey,
 						(Length)iProfileEndOne.FlangeThickness);
 					struwalkerEntity.SetAttribute(ProfileRoundingRadiusOneAttributeKey, iProfileEndOne.FilletRadius);
 					struwalkerEntity.SetAttribute(ProfileRoundingRadiusTwoAttributeKey, iProfileEndOne.FlangeEdgeRadius);
@@ -631,8 +631,8 @@ namespace BIMReview
 
 				case Profile.ShapeEnum.TShape:
 					TProfile tProfileEndOne = partProfile as TProfile;
-					struwalkerEntity.SetAttribute(ProfileFlageSlopeAttributeKey, tProfileEndOne.FlangeSlope);
-					struwalkerEntity.SetAttribute(ProfileFlageThicknessOneAttributeKey,
+					struwalkerEntity.SetAttribute(ProfileFlangeSlopeAttributeKey, tProfileEndOne.FlangeSlope);
+					struwalkerEntity.SetAttribute(ProfileFlangeThicknessOneAttributeKey,
 						(Length)tProfileEndOne.FlangeThickness);
 					struwalkerEntity.SetAttribute(ProfileRoundingRadiusOneAttributeKey, tProfileEndOne.FilletRadius);
 					struwalkerEntity.SetAttribute(ProfileRoundingRadiusTwoAttributeKey, tProfileEndOne.FlangeEdgeRadius);
@@ -642,8 +642,8 @@ namespace BIMReview
 
 				case Profile.ShapeEnum.UShape:
 					UProfile uProfileEndOne = partProfile as UProfile;
-					struwalkerEntity.SetAttribute(ProfileFlageSlopeAttributeKey, uProfileEndOne.FlangeSlope);
-					struwalkerEntity.SetAttribute(ProfileFlageThicknessOneAttributeKey,
+					struwalkerEntity.SetAttribute(ProfileFlangeSlopeAttributeKey, uProfileEndOne.FlangeSlope);
+					struwalkerEntity.SetAttribute(ProfileFlangeThicknessOneAttributeKey,
 						(Length)uProfileEndOne.FlangeThickness);
 					struwalkerEntity.SetAttribute(ProfileRoundingRadiusOneAttributeKey, uProfileEndOne.FilletRadius);
 					struwalkerEntity.SetAttribute(ProfileRoundingRadiusTwoAttributeKey, uProfileEndOne.EdgeRadius);

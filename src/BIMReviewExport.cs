@@ -157,7 +157,7 @@ namespace BIMReview
 
 							// The template names are cloned so the names added for each part do
 							// not build up in the shared list.
-							ArrayList headNames = (ArrayList)DrawingTemapleNames.Clone(); ;
+							ArrayList headNames = (ArrayList)DrawingTemplateNames.Clone(); ;
 							// The lookbehind matches a colon after any run of percent signs, so
 							// for a token such as %ASSEMBLY.NAME:X% only the text between the
 							// colon and the closing percent sign is captured. Each captured name
@@ -266,7 +266,7 @@ namespace BIMReview
 					string pattern = null;
 					TeklaStructuresSettings.GetAdvancedOption("XS_DRAWING_PLOT_FILE_NAME_A", ref pattern);
 
-					ArrayList headNames = (ArrayList)DrawingTemapleNames.Clone(); ;
+					ArrayList headNames = (ArrayList)DrawingTemplateNames.Clone(); ;
 					Regex reg = new Regex("(?<=%*?:).*?(?=%)", RegexOptions.Singleline);
 					MatchCollection mc = reg.Matches(pattern);
 					foreach (Match m in mc)

@@ -48,7 +48,7 @@ namespace BIMReview
         private char mSubstituteProfileChar = '~';
         private UserAttributeLogic mUserAttributeLogic = new UserAttributeLogic();
 
-        private System.Collections.ArrayList DrawingTemapleNames = new System.Collections.ArrayList
+        private System.Collections.ArrayList DrawingTemplateNames = new System.Collections.ArrayList
         {
             "DRAWING.NAME_BASE",
             "DRAWING.REVISION.NUMBER",

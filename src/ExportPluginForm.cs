@@ -25,7 +25,7 @@ namespace BIMReview
         private Tekla.Structures.Dialog.UIControls.OkCancel mControlButtons;
         private Button mToggleButton;
         private CheckBox mSelectedOnlyCheckBox;
-        private CheckBox mSelectedOnlyOptionheckBox;
+        private CheckBox mSelectedOnlyOptionCheckBox;
         private CheckBox mAttachCamCheckBox;
         private CheckBox mAttachCamOptionCheckBox;
         private CheckBox mCamFileFolderCheckBox;
@@ -107,7 +107,7 @@ namespace BIMReview
             // Each setting has a left filter checkbox and an option control that share one
             // attribute name. These calls give the option controls their defaults before any
             // template values arrive.
-            SetAttributeValue(mSelectedOnlyOptionheckBox, true);
+            SetAttributeValue(mSelectedOnlyOptionCheckBox, true);
             SetAttributeValue(mAttachDrawingOptionCheckBox, true);
             SetAttributeValue(mAttachCamOptionCheckBox, true);
             SetAttributeValue(mAttachGanttChartsOptionCheckBox, true);
@@ -371,7 +371,7 @@ namespace BIMReview
             this.mControlButtons = new Tekla.Structures.Dialog.UIControls.OkCancel();
             this.mToggleButton = new System.Windows.Forms.Button();
             this.mSelectedOnlyCheckBox = new System.Windows.Forms.CheckBox();
-            this.mSelectedOnlyOptionheckBox = new System.Windows.Forms.CheckBox();
+            this.mSelectedOnlyOptionCheckBox = new System.Windows.Forms.CheckBox();
             this.mAttachCamCheckBox = new System.Windows.Forms.CheckBox();
             this.mAttachCamOptionCheckBox = new System.Windows.Forms.CheckBox();
             this.mCamFileFolderCheckBox = new System.Windows.Forms.CheckBox();
@@ -514,18 +514,18 @@ namespace BIMReview
             this.mSelectedOnlyCheckBox.Text = "Selected objects only";
             this.mSelectedOnlyCheckBox.UseVisualStyleBackColor = true;
             // 
-            // mSelectedOnlyOptionheckBox
+            // mSelectedOnlyOptionCheckBox
             // 
-            this.mSelectedOnlyOptionheckBox.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
+            this.mSelectedOnlyOptionCheckBox.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
-            structuresExtender.SetAttributeName(this.mSelectedOnlyOptionheckBox, "selected_parts_only");
-            structuresExtender.SetAttributeTypeName(this.mSelectedOnlyOptionheckBox, "Integer");
-            structuresExtender.SetBindPropertyName(this.mSelectedOnlyOptionheckBox, "Checked");
-            this.mSelectedOnlyOptionheckBox.Location = new System.Drawing.Point(222, 32);
-            this.mSelectedOnlyOptionheckBox.Name = "mSelectedOnlyOptionheckBox";
-            this.mSelectedOnlyOptionheckBox.Size = new System.Drawing.Size(361, 20);
-            this.mSelectedOnlyOptionheckBox.TabIndex = 5;
-            this.mSelectedOnlyOptionheckBox.UseVisualStyleBackColor = true;
+            structuresExtender.SetAttributeName(this.mSelectedOnlyOptionCheckBox, "selected_parts_only");
+            structuresExtender.SetAttributeTypeName(this.mSelectedOnlyOptionCheckBox, "Integer");
+            structuresExtender.SetBindPropertyName(this.mSelectedOnlyOptionCheckBox, "Checked");
+            this.mSelectedOnlyOptionCheckBox.Location = new System.Drawing.Point(222, 32);
+            this.mSelectedOnlyOptionCheckBox.Name = "mSelectedOnlyOptionCheckBox";
+            this.mSelectedOnlyOptionCheckBox.Size = new System.Drawing.Size(361, 20);
+            this.mSelectedOnlyOptionCheckBox.TabIndex = 5;
+            this.mSelectedOnlyOptionCheckBox.UseVisualStyleBackColor = true;
             // 
             // mAttachCamCheckBox
             // 
@@ -747,7 +747,7 @@ namespace BIMReview
             this.mParametersPage.Controls.Add(this.mBrowseCamButton);
             this.mParametersPage.Controls.Add(this.mSelectedOnlyCheckBox);
             this.mParametersPage.Controls.Add(this.mDrawingFolderTextBox);
-            this.mParametersPage.Controls.Add(this.mSelectedOnlyOptionheckBox);
+            this.mParametersPage.Controls.Add(this.mSelectedOnlyOptionCheckBox);
             this.mParametersPage.Controls.Add(this.mCamFolderTextBox);
             this.mParametersPage.Controls.Add(this.mAttachCamCheckBox);
             this.mParametersPage.Controls.Add(this.mDrawingFolderCheckBox);

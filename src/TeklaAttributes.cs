@@ -64,7 +64,7 @@ namespace BIMReview
 
         #region User property keys
 
-        public const string CamberReportKey = "CAMBER";
+        public const string CamberUserPropertyKey = "CAMBER";
         public const string PrelimMarkUserPropertyKey = "PRELIM_MARK";
         public const string PrelimAssemblyMarkUserPropertyKey = "PRELIM_ASSEMBLY_MARK";
 

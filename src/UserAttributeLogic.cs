@@ -15,7 +15,7 @@ namespace BIMReview {
         /// <summary>
         /// Dates are exchanged as seconds counted from this epoch, in both directions.
         /// </summary>
-        public static readonly DateTime UnixEpochTIme = new DateTime(1970, 1, 1);
+        public static readonly DateTime UnixEpochTime = new DateTime(1970, 1, 1);
         public static readonly string StrumisDateReleased = "SM_DATE_RELEASED";
         public static readonly string StrumisDateFabricated = "SM_DATE_FABRICATED";
         public static readonly string StrumisDatePainted = "SM_DATE_PAINTED";
@@ -269,7 +269,7 @@ namespace BIMReview {
         /// </summary>
         public UserAttributeLogic() {
             AddStruMISRoleAttributes();
-            mUserAttributeDefinitions.Add(TeklaAttributes.CamberReportKey, Tuple.Create("Camber", string.Empty));
+            mUserAttributeDefinitions.Add(TeklaAttributes.CamberUserPropertyKey, Tuple.Create("Camber", string.Empty));
         }
 
         public Dictionary<string, Tuple<string, string>> UserAttributes {
@@ -491,7 +491,7 @@ namespace BIMReview {
                         struwalkerEntity.SetAttribute(attributeDefinition.Key, result);
                     }
                     break;
-                // A date is read as seconds since UnixEpochTIme, from the integer batch first and
+                // A date is read as seconds since UnixEpochTime, from the integer batch first and
                 // then the double batch. If neither batch has the key, nothing is set. The text
                 // batch is never consulted for dates.
                 case "Date":
@@ -500,12 +500,12 @@ namespace BIMReview {
                         int result = (int) integerResult[reportProperty.Key];
                         // For example, 86400 becomes the epoch plus one day, and a negative value
                         // gives an earlier date.
-                        struwalkerEntity.SetAttribute(attributeDefinition.Key, UnixEpochTIme.AddSeconds(result));
+                        struwalkerEntity.SetAttribute(attributeDefinition.Key, UnixEpochTime.AddSeconds(result));
                     } else if (getDoubleSuccess && doubleResult.ContainsKey(reportProperty.Key)) {
                         double result = (double) doubleResult[reportProperty.Key];
                         // The fractional seconds are dropped by the cast before AddSeconds is
                         // called.
-                        struwalkerEntity.SetAttribute(attributeDefinition.Key, UnixEpochTIme.AddSeconds((int) result));
+                        struwalkerEntity.SetAttribute(attributeDefinition.Key, UnixEpochTime.AddSeconds((int) result));
                     }
                     break;
                 }
@@ -583,10 +583,10 @@ namespace BIMReview {
                     attributeDefinition = GetDateAttributeDefinition(struwalkerModel, reportProperty);
                     if (getIntegerSuccess && integerResult.ContainsKey(reportProperty.Key)) {
                         int result = (int) integerResult[reportProperty.Key];
-                        struwalkerAssembly.SetAttribute(attributeDefinition.Key, UnixEpochTIme.AddSeconds(result));
+                        struwalkerAssembly.SetAttribute(attributeDefinition.Key, UnixEpochTime.AddSeconds(result));
                     } else if (getDoubleSuccess && doubleResult.ContainsKey(reportProperty.Key)) {
                         double result = (double) doubleResult[reportProperty.Key];
-                        struwalkerAssembly.SetAttribute(attributeDefinition.Key, UnixEpochTIme.AddSeconds((int) result));
+                        struwalkerAssembly.SetAttribute(attributeDefinition.Key, UnixEpochTime.AddSeconds((int) result));
                     }
                     break;
                 }
@@ -667,11 +667,11 @@ namespace BIMReview {
                     attributeDefinition = GetDateUserAttributeDefinition(struwalkerModel, userAttribute);
                     if (getIntegerSuccess && integerResult.ContainsKey(userAttribute.Key)) {
                         int result = (int) integerResult[userAttribute.Key];
-                        // The integer is read as seconds after UnixEpochTIme.
-                        struwalkerEntity.SetAttribute(attributeDefinition.Key, UnixEpochTIme.AddSeconds(result));
+                        // The integer is read as seconds after UnixEpochTime.
+                        struwalkerEntity.SetAttribute(attributeDefinition.Key, UnixEpochTime.AddSeconds(result));
                     } else if (getDoubleSuccess && doubleResult.ContainsKey(userAttribute.Key)) {
                         double result = (double) doubleResult[userAttribute.Key];
-                        struwalkerEntity.SetAttribute(attributeDefinition.Key, UnixEpochTIme.AddSeconds((int) result));
+                        struwalkerEntity.SetAttribute(attributeDefinition.Key, UnixEpochTime.AddSeconds((int) result));
                     }
                     break;
                 }
@@ -746,10 +746,10 @@ namespace BIMReview {
                     attributeDefinition = GetDateUserAttributeDefinition(struwalkerModel, userAttribute);
                     if (getIntegerSuccess && integerResult.ContainsKey(userAttribute.Key)) {
                         int result = (int) integerResult[userAttribute.Key];
-                        struwalkerAssembly.SetAttribute(attributeDefinition.Key, UnixEpochTIme.AddSeconds(result));
+                        struwalkerAssembly.SetAttribute(attributeDefinition.Key, UnixEpochTime.AddSeconds(result));
                     } else if (getDoubleSuccess && doubleResult.ContainsKey(userAttribute.Key)) {
                         double result = (double) doubleResult[userAttribute.Key];
-                        struwalkerAssembly.SetAttribute(attributeDefinition.Key, UnixEpochTIme.AddSeconds((int) result));
+                        struwalkerAssembly.SetAttribute(attributeDefinition.Key, UnixEpochTime.AddSeconds((int) result));
                     }
                     break;
                 }
@@ -901,11 +901,11 @@ namespace BIMReview {
                             // A bool is stored as the integer 1 for true and 0 for false.
                             teklaPart.SetUserProperty(attribute.Key, (bool) value ? 1 : 0);
                         } else if (attributeDefinition.DataType == typeof(DateTime)) {
-                            // The value becomes whole seconds since UnixEpochTIme, with the
+                            // The value becomes whole seconds since UnixEpochTime, with the
                             // fraction truncated by the int cast. For example, 86400.9 seconds is
                             // written as 86400. The result must fit in an int, and the int cast
                             // does not check for overflow.
-                            var difference = ((DateTime) value).Subtract(UnixEpochTIme);
+                            var difference = ((DateTime) value).Subtract(UnixEpochTime);
                             teklaPart.SetUserProperty(attribute.Key, (int) difference.TotalSeconds);
                         }
                     }
@@ -938,9 +938,9 @@ namespace BIMReview {
                         } else if (attributeDefinition.DataType == typeof(bool)) {
                             teklaAssembly.SetUserProperty(attribute.Key, (bool) value ? 1 : 0);
                         } else if (attributeDefinition.DataType == typeof(DateTime)) {
-                            // The date is converted to whole seconds since UnixEpochTIme, and the
+                            // The date is converted to whole seconds since UnixEpochTime, and the
                             // fraction is dropped by the int cast.
-                            var difference = ((DateTime) value).Subtract(UnixEpochTIme);
+                            var difference = ((DateTime) value).Subtract(UnixEpochTime);
                             teklaAssembly.SetUserProperty(attribute.Key, (int) difference.TotalSeconds);
                         }
                     }
@@ -971,8 +971,8 @@ namespace BIMReview {
                     } else if (statusRow.Table.Columns[map.Key].DataType == typeof(DateTime)) {
                         // This passes the whole TotalSeconds double, fraction included, so the
                         // double overload of SetUserProperty is used. For example, a value 90.5
-                        // seconds after UnixEpochTIme is stored as 90.5.
-                        teklaPart.SetUserProperty(map.Value, ((DateTime) statusRow[map.Key]).Subtract(UnixEpochTIme).TotalSeconds);
+                        // seconds after UnixEpochTime is stored as 90.5.
+                        teklaPart.SetUserProperty(map.Value, ((DateTime) statusRow[map.Key]).Subtract(UnixEpochTime).TotalSeconds);
                     } else {
                         // Any other column type, such as string, decimal or long, is written as
                         // text through ToString, which follows the current culture.
@@ -1000,7 +1000,7 @@ namespace BIMReview {
                     } else if (statusRow.Table.Columns[map.Key].DataType == typeof(DateTime)) {
                         // The fractional seconds are kept here as well, through the double
                         // overload.
-                        teklaAssembly.SetUserProperty(map.Value, ((DateTime) statusRow[map.Key]).Subtract(UnixEpochTIme).TotalSeconds);
+                        teklaAssembly.SetUserProperty(map.Value, ((DateTime) statusRow[map.Key]).Subtract(UnixEpochTime).TotalSeconds);
                     } else {
                         teklaAssembly.SetUserProperty(map.Value, statusRow[map.Key].ToString());
                     }

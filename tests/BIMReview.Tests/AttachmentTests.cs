@@ -78,7 +78,7 @@ namespace BIMReview.Tests
     public void PlotFileNameResolvesThePattern(string pattern, int revision, string expected)
     {
       var export = new BIMReviewExport();
-      var names = (ArrayList)typeof(BIMReviewExport).GetField("DrawingTemapleNames", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(export);
+      var names = (ArrayList)typeof(BIMReviewExport).GetField("DrawingTemplateNames", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(export);
       var values = new Hashtable
       {
         { "DRAWING.NAME_BASE", "[A.A1]" }, { "DRAWING.REVISION.NUMBER", revision }, { "DRAWING.TITLE", "Frame" },

@@ -30,7 +30,7 @@ namespace BIMReview.Tests
       using (var answer = new ModalAnswer())
       {
         ExportPluginForm form = Open();
-        Assert.True(Find<CheckBox>(form, "mSelectedOnlyOptionheckBox").Checked);
+        Assert.True(Find<CheckBox>(form, "mSelectedOnlyOptionCheckBox").Checked);
         Assert.True(Find<CheckBox>(form, "mAttachCamOptionCheckBox").Checked);
         Assert.False(Find<CheckBox>(form, "mSplitBoltsOptionCheckBox").Checked);
         Assert.False(Find<TextBox>(form, "mNewPlateProfileTextBox").Enabled);
@@ -70,7 +70,7 @@ namespace BIMReview.Tests
         Find<TextBox>(form, "mOutputPathTextBox").Text = Path.Combine(model.Folder, "typed.bswx");
         Find<CheckBox>(form, "mOutputPathCheckbox").Checked = pathFilter;
         Find<CheckBox>(form, "mSelectedOnlyCheckBox").Checked = selectedFilter;
-        Find<CheckBox>(form, "mSelectedOnlyOptionheckBox").Checked = selectedOnly;
+        Find<CheckBox>(form, "mSelectedOnlyOptionCheckBox").Checked = selectedOnly;
         Press(form, "OK");
 
         Assert.Equal(plate == null, asked);

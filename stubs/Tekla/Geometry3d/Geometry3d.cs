@@ -205,7 +205,7 @@ namespace Tekla.Structures.Geometry3d
     #region Queries
 
     /// <summary>
-    /// Distances; below GeometryConstants' epsilon a distance counts as zero.
+    /// Distances; below Distance.Epsilon a distance counts as zero.
     /// </summary>
     public static class Distance
     {
